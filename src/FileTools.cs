@@ -1,0 +1,85 @@
+using UnityEngine;
+using System;
+using System.IO;
+
+public class FileTools : MonoBehaviour
+{
+
+    void Start()
+    {
+        // Runs on every start, and since WriteFile appends to an existing file, each launch adds
+        // another "1,2,2" line.
+        WriteFile(Application.persistentDataPath, "//Level.txt", "1,2,2");
+    }
+
+    //写入初始化文件
+    public static void WriteFile(string path, string filename, string txt)
+    {
+        StreamWriter sr;
+        FileInfo info = new FileInfo(path + "//" + filename);
+        if (!info.Exists)
+        {
+            sr = info.CreateText();
+        }
+        else
+        {
+            sr = info.AppendText();
+
+        }
+        sr.WriteLine(txt);
+        sr.Close();
+        sr.Dispose();
+
+        string[] b = FileTools.LoadFile(Application.persistentDataPath, "//Level.txt");
+
+        for (int i = 0; i < b.Length; i++)
+        {
+            Debug.Log(b[i]);
+        }
+    }
+
+    /// <summary>
+    /// linenumber is 1-based. A value outside the file's line count throws
+    /// IndexOutOfRangeException.
+    /// </summary>
+    public static void ChangeFile(string path, string filename, int linenumber, string txt)
+    {
+        string[] temp = File.ReadAllLines(path + "//" + filename);
+        temp[linenumber - 1] = txt;
+        File.WriteAllLines(path + "//" + filename, temp);
+    }
+
+    //读取文件
+    public static string[] LoadFile(string path, string name)
+    {
+        // Returns null when the file cannot be opened.
+        try
+        {
+            File.OpenText(path + "//" + name).Close();
+        }
+        catch (Exception)
+        {
+            return null;
+        }
+
+        string[] data = File.ReadAllLines(path + "//" + name);
+        return data;
+    }
+
+    /// <summary>
+    /// OnGUI can run several times per frame and rereads the file each time. Every line gets a
+    /// button in the same rectangle, so they overlap.
+    /// </summary>
+    void OnGUI()
+    {
+        string[] a = LoadFile(Application.persistentDataPath, "//Level.txt");
+        for (int z = 0; z < a.Length; z++)
+        {
+            Debug.Log(a[z]);
+            if (GUI.Button(new Rect(20, 70, 80, 20), a[z]))
+            {
+            }
+        }
+    }
+
+}

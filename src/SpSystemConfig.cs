@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+
+
+/// <summary>
+/// Sp system config.系统设置
+/// </summary>
+public class SpSystemConfig : SpReaderBase
+{
+    public override string FileName { get { return "SystemConfig"; } }
+
+    public int FrameRate;
+    public bool IsDebug;
+    public bool IsFps;
+
+    //链接类型
+    private string Remote;
+
+    List<object> serverData;
+    List<object> UrlData;
+    /// <summary>
+    /// Null input leaves every field unchanged. Each key read here must exist, or a
+    /// KeyNotFoundException is thrown. Debug and Fps must be JSON booleans for the casts.
+    /// </summary>
+    public override void Parse(string assets)
+    {
+        if (assets == null) return;
+        Dictionary<string, object> temp = (Dictionary<string, object>)SpJson.Deserialize(assets);
+
+        IsDebug = (bool)temp["Debug"];
+        IsFps = (bool)temp["Fps"];
+        Remote = temp["Remote"].ToString();
+        FrameRate = int.Parse(temp["FrameRate"].ToString());
+
+        serverData = temp["ServerConfig"] as List<object>;
+        UrlData = temp["UrlConfig"] as List<object>;
+    }
+
+    //获取相对应服务器地址
+    public Dictionary<string, object> GetServerConfig()
+    {
+        for (int j = 0; j < serverData.Count; j++)
+        {
+            Dictionary<string, object> tempIp = (Dictionary<string, object>)serverData[j];
+            if (tempIp["TcpName"].Equals(Remote))
+            {
+                return tempIp;
+            }
+        }
+        return null;
+    }
+
+    //获取Url地址
+    public string GeUrlConfig(string urlName)
+    {
+        for (int j = 0; j < UrlData.Count; j++)
+        {
+            Dictionary<string, object> tempIp = (Dictionary<string, object>)UrlData[j];
+            if (tempIp["UrlName"].Equals(urlName))
+            {
+                return tempIp["UrlPath"].ToString();
+            }
+        }
+        return null;
+    }
+
+
+}
