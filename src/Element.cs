@@ -198,9 +198,9 @@ public class Element : MonoBehaviour {
                 myToggle.value = false;
             }
             //不影响Toggle
-            if (PlayLogic.GetInstance().LState == LogicState.Finish && isMove && GameControl.GetInstance().GameState == eGameState.Game) {
+            if (PlayLogic.GetInstance().LState == PlayLogic.LogicState.Idle && isMove && GameControl.GetInstance().GameState == eGameState.Game) {
                 PlayLogic.GetInstance().ElementClick(this);
-            } else if (PlayLogic.GetInstance().LState == LogicState.UsingProp) {
+            } else if (PlayLogic.GetInstance().LState == PlayLogic.LogicState.UsingProp) {
                 //手动点击方式使用道具
                 //1.提示动画消失
                 Teaching tea = Teaching.GetInstance();
@@ -353,9 +353,9 @@ public class Element : MonoBehaviour {
 		public void PlayAnim(string AnimName, int num){
             //在背景状态不播放动画
             if (!IsBK) {
-                // Animations only change in the Game or None state, and never for background
+                // Animations only change in the Game or Start state, and never for background
                 // elements.
-                if (GameControl.GetInstance().GameState == eGameState.Game || GameControl.GetInstance().GameState == eGameState.None) {
+                if (GameControl.GetInstance().GameState == eGameState.Game || GameControl.GetInstance().GameState == eGameState.Start) {
                     //记录当前名字
                     CurAnimName = AnimName;
                     //如果是over说明它死了,播放它自己的消除动画
@@ -559,7 +559,7 @@ public class Element : MonoBehaviour {
         CompoundNum--;
         if (CompoundNum <= 0) {
             //判断PlayLogic是否处于合成阶段,是则初始化标志,不是则表示遇到混合道具情况
-            if (PlayLogic.GetInstance().isCompound || PlayLogic.GetInstance().LState == LogicState.UsingProp) {
+            if (PlayLogic.GetInstance().isCompound || PlayLogic.GetInstance().LState == PlayLogic.LogicState.UsingProp) {
                 CompoundNum = 0;
                 EIndex = CompoudEvolution(EIndex);
             if (uis != null) {

@@ -915,8 +915,8 @@ public class GameControl : MonoBehaviour
     {
         if (GameState == eGameState.Game)
         {
-            // Pausing is only allowed while the board is idle (FULL), not during drops or clears.
-            if (PlayLogic.GetInstance().LState == LOGIC_STATE.FULL)
+            // Pausing is only allowed while the board is idle, not during drops or clears.
+            if (PlayLogic.GetInstance().LState == PlayLogic.LogicState.Idle)
             {
                 Debug.Log("暂停");
                 SetGameState(eGameState.GameStop);

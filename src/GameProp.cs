@@ -329,7 +329,7 @@ public class GameProp : MonoBehaviour
     {
         // Clicks are ignored unless the board is idle, so an item cannot start during a cascade or
         // another item.
-        if (AllowUseProp == null||id>=AllowUseProp.Length||PlayLogic.GetInstance().LState!=LogicState.Idle)
+        if (AllowUseProp == null||id>=AllowUseProp.Length||PlayLogic.GetInstance().LState!=PlayLogic.LogicState.Idle)
         {
             return;
         }
@@ -366,7 +366,7 @@ public class GameProp : MonoBehaviour
                 PropPanel.PlayForward();                
                 PropPanelDis.spriteName = ((int)AllowUseProp[id]).ToString();
                 PropPanelInfor.text = PropInfor[(int)AllowUseProp[id] - 10];
-                PlayLogic.GetInstance().LState = LogicState.UsingProp;
+                PlayLogic.GetInstance().LState = PlayLogic.LogicState.UsingProp;
                 break;
             case PROP_TYPE.F5:
                 PropNum[(int)AllowUseProp[id] - 10]--;
@@ -435,7 +435,7 @@ public class GameProp : MonoBehaviour
                     ele.ActivateAround();
                     if (ele.EIndex == GAME_ELEMENT_TYPE.TYPE_ST || ele.EIndex == GAME_ELEMENT_TYPE.TYPE_BZ)
                     {
-                        PlayLogic.GetInstance().LState = LogicState.STBZAnim;
+                        PlayLogic.GetInstance().LState = PlayLogic.LogicState.STBZAnim;
                         PlayLogic.GetInstance().StartSTBZAnim();
                     }
                     break;
@@ -449,7 +449,7 @@ public class GameProp : MonoBehaviour
         if (Map.GetInstance().MySpecialState[X, Y] != null)
         {
             PlayLogic.GetInstance().SpecialStateArray.Add(Map.GetInstance().MySpecialState[X, Y]);
-            PlayLogic.GetInstance().LState = LogicState.Special;
+            PlayLogic.GetInstance().LState = PlayLogic.LogicState.Special;
             PlayLogic.GetInstance().StarSpecialState();
         }
         else
@@ -493,7 +493,7 @@ public class GameProp : MonoBehaviour
         Map.GetInstance().CreateSpecialState(SPECIAL_TYPE.FIVE, ele.EX, ele.EY,true);
         Map.GetInstance().MySpecialState[ele.EX, ele.EY].GetComponent<SpecialState>().CurElementIndex = ele.EIndex;
         PlayLogic.GetInstance().SpecialStateArray.Add(Map.GetInstance().MySpecialState[ele.EX, ele.EY]);
-        PlayLogic.GetInstance().LState = LogicState.Special;
+        PlayLogic.GetInstance().LState = PlayLogic.LogicState.Special;
         PlayLogic.GetInstance().StarSpecialState();
         PropPanel.PlayReverse();
     }
@@ -505,7 +505,7 @@ public class GameProp : MonoBehaviour
     {
         Map.GetInstance().CreateSpecialState(SPECIAL_TYPE.TEN, ele.EX, ele.EY,true);
         PlayLogic.GetInstance().SpecialStateArray.Add(Map.GetInstance().MySpecialState[ele.EX, ele.EY]);
-        PlayLogic.GetInstance().LState = LogicState.Special;
+        PlayLogic.GetInstance().LState = PlayLogic.LogicState.Special;
         PlayLogic.GetInstance().StarSpecialState();
         PropPanel.PlayReverse();
     }
@@ -517,7 +517,7 @@ public class GameProp : MonoBehaviour
     {
         Map.GetInstance().CreateSpecialState(SPECIAL_TYPE.ONE, ele.EX, ele.EY, true);
         PlayLogic.GetInstance().SpecialStateArray.Add(Map.GetInstance().MySpecialState[ele.EX, ele.EY]);
-        PlayLogic.GetInstance().LState = LogicState.Special;
+        PlayLogic.GetInstance().LState = PlayLogic.LogicState.Special;
         PlayLogic.GetInstance().StarSpecialState();
         PropPanel.PlayReverse();
     }
@@ -526,7 +526,7 @@ public class GameProp : MonoBehaviour
     /// </summary>
     public void UseAddFiveStep()
     {
-        PlayLogic.GetInstance().LState = LogicState.UsingProp;
+        PlayLogic.GetInstance().LState = PlayLogic.LogicState.UsingProp;
         // Target is remaining steps plus 5; the board stays in UsingProp until Update reaches it.
         TagStep = GameControl.GetInstance().GetResidueStep() + 5;
         isAddFive = true;
@@ -554,7 +554,7 @@ public class GameProp : MonoBehaviour
                     // A zero step means the target was reached, so the board returns to Idle.
                     isAddFive = false;
                     Frame = 0;
-                    PlayLogic.GetInstance().LState = LogicState.Idle;
+                    PlayLogic.GetInstance().LState = PlayLogic.LogicState.Idle;
                 }
             }
         }

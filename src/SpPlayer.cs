@@ -1,36 +1,5 @@
 using System.Collections.Generic;
 
-public enum E_BASIC_TYPE
-{
-    FARM_ID,
-    GAME_CENTER,
-    POWERS,
-    PEA_COIN,
-    GOLDS,
-    STARS,
-    ICON,
-    CHECKPOINT_NUM
-}
-public enum E_PROPERTY_TYPE
-{
-    ID,
-    PROPERTY_ID,
-    PROPERTY_NUM,
-    GRID_ID
-}
-public enum E_CHECKPOIMT_TYPE
-{
-    FARM_ID,
-    CHECK_POINT_ID,
-    STAR,
-    SCORE,
-    IS_FINISH
-}
-public enum E_SERIALIZE_TYPE
-{
-    PROPERTY,
-    CHECKPOINT,
-}
 /// <summary>
 /// Holds one player's profile in static fields, so the whole game shares a single profile.
 /// </summary>

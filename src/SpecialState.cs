@@ -47,7 +47,7 @@ public class SpecialState : MonoBehaviour
                             if (i == EX && j == EY)//是自身则自己消除
                             {
                                 if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND)
-                                    Map.GetInstance().MyElement[i, j].GetComponent<Element>().RemoveSelf(true);
+                                    Map.GetInstance().MyElement[i, j].GetComponent<Element>().RemoveSelf(true, 0);
                             }
                             //加入特殊列队 
                             if (!(i == EX && j == EY))
@@ -76,7 +76,7 @@ public class SpecialState : MonoBehaviour
                 // Tiles are recoloured only to the target colour when it passes EVerify and is not
                 // compound; otherwise any tile that passes EVerify can be recoloured.
                 bool isDVerify = false; //是否是D验证特殊素材
-                if (GameControl.GetInstance().EVerify(CurElementIndex) != -1)
+                if (GameControl.GetInstance().EVerify(CurElementIndex, false) != -1)
                     isDVerify = true;
                 if (Map.GetInstance().IsCompoundElement(CurElementIndex))
                     isDVerify = false;
@@ -104,7 +104,7 @@ public class SpecialState : MonoBehaviour
                                 }
                                 else
                                 {
-                                    if (GameControl.GetInstance().EVerify(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex) != -1 && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex))
+                                    if (GameControl.GetInstance().EVerify(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex, Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND) != -1 && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex))
                                     {
                                         GameObject ef = Map.GetInstance().CreateEffect(EffectEnum.FourAndFive, EX, EY);
                                         ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 1, changeType, i, j);
@@ -155,7 +155,7 @@ public class SpecialState : MonoBehaviour
                                     // Blocked tiles are unblocked rather than removed, and
                                     // non-normal tiles trigger their neighbours.
                                     if (Map.GetInstance().IsNormalElement(tempEle.EIndex) && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK)
-                                        tempEle.RemoveSelf();
+                                        tempEle.RemoveSelf(false, 0);
                                     else if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK)
                                         Map.GetInstance().MyElement[i, j].GetComponent<Element>().CloseGameStateBK();
                                     else if (!Map.GetInstance().IsNormalElement(tempEle.EIndex))
@@ -197,7 +197,7 @@ public class SpecialState : MonoBehaviour
                         else
                         {
                             if (Map.GetInstance().IsNormalElement(tempEle.EIndex) && !Map.GetInstance().MyElement[EX, j].GetComponent<Element>().IsBK)
-                                tempEle.BeginWaitTimeRemove(0.25f);
+                                tempEle.BeginWaitTimeRemove(0.25f, false);
                             else if (tempEle.IsBK)
                                 tempEle.CloseGameStateBK();
                             else if (!Map.GetInstance().IsNormalElement(tempEle.EIndex))

@@ -119,7 +119,7 @@ public class SpeedType : MonoBehaviour
 
             // Running out of time during super mode does not end the level; it ends after super
             // mode expires.
-            if (CurTimeUp <= 0 && PlayLogic.GetInstance().LState == LEVEL_STATE.Playing && isSuperPlan == false)
+            if (CurTimeUp <= 0 && PlayLogic.GetInstance().LState == PlayLogic.LogicState.Idle && isSuperPlan == false)
             {
                 Debug.Log("Time Up");
                 PlayLogic.GetInstance().BeginOverPrize();

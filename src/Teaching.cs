@@ -213,12 +213,12 @@ public class Teaching : MonoBehaviour
         UseFixDropArray[11] = FixDrop_23;
     }
     /// <summary>
-    /// The arrow is shown only for MoveElement steps, which must therefore carry FixMove. It points
+    /// The arrow is shown only for Move steps, which must therefore carry FixMove. It points
     /// at the first FixMove cell, offset by one element size plus 20.
     /// </summary>
     public void SetArrow(bool tf)
     {
-        if (isTeaching && tf && TeachData[CurTeachIndex].NextT == NEXT_TYPE.MoveElement)
+        if (isTeaching && tf && TeachData[CurTeachIndex].NextT == NEXT_TYPE.Move)
         {
             Vector3 vArrowPos = Map.GetInstance().MyPos[TeachData[CurTeachIndex].FixMove[0, 0], TeachData[CurTeachIndex].FixMove[0, 1]].transform.localPosition;
             switch (TeachData[CurTeachIndex].Dir)
@@ -294,7 +294,7 @@ public class Teaching : MonoBehaviour
     }
     /// <summary>
     /// Shade modes are checked in priority order: a DisUI highlight, then the full transparent
-    /// shade for ClickOK, then the up and down shades for MoveElement and UseProp. Otherwise every
+    /// shade for ClickOK, then the up and down shades for Move and UseProp. Otherwise every
     /// shade is off.
     /// </summary>
     public void SetTeachShade(bool tf)
@@ -326,7 +326,7 @@ public class Teaching : MonoBehaviour
             UPTouMingShade.SetActive(false);
             DownTouMingShade.SetActive(false);
         }
-        else if (isTeaching && (TeachData[CurTeachIndex].NextT == NEXT_TYPE.MoveElement || TeachData[CurTeachIndex].NextT == NEXT_TYPE.UseProp) && tf)
+        else if (isTeaching && (TeachData[CurTeachIndex].NextT == NEXT_TYPE.Move || TeachData[CurTeachIndex].NextT == NEXT_TYPE.UseProp) && tf)
         {
             TeachUIShadeF.SetActive(false);
             TouMingShade.SetActive(false);
