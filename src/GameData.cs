@@ -54,6 +54,23 @@ using UnityEngine;
 		//世界排名 post : none （普通模式）
 		public static string WorldRank = Url + ":" + Post + "/checkpoint/getNationalTopSpeedRandList";
 
+        /// <summary>
+        /// Points every endpoint above at the server address given by the settings.
+        /// </summary>
+        public static void SetServer(string server)
+        {
+            LoginHttp = server + "/index/login";
+            NoticeHttp = server + "/index/get_notice";
+            CDKeyHttp = server + "/index/check_code";
+            GetSignInHttp = server + "/user/get_sign_in_records";
+            SignInHttp = server + "/user/create_sign_in_records";
+            GetStarReward = server + "/user/get_star_reward";
+            ReceiveStarReward = server + "/user/receive";
+            SearchFriend = server + "/user/search";
+            FriendRank = server + "/checkpoint/getFriendListOfTopSpeed";
+            WorldRank = server + "/checkpoint/getNationalTopSpeedRandList";
+        }
+
         //随机模式 id
         public static int _Speed_CheckId = 999;
         //随机种子数

@@ -34,6 +34,11 @@ public class SpSystemConfig : SpReaderBase
 
         serverData = temp["ServerConfig"] as List<object>;
         UrlData = temp["UrlConfig"] as List<object>;
+
+        // The server addresses come from the settings, not from the code.
+        GameData.SetServer(GeUrlConfig("GameServer"));
+        SpPlayer.downDataUrl = GeUrlConfig("UserInfo");
+        SpPlayer.uploadDataUrl = GeUrlConfig("UpdateUserInfo");
     }
 
     //获取相对应服务器地址
