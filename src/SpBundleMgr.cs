@@ -97,7 +97,7 @@ public class SpBundleMgr : MonoBehaviour
 			{
 				// The async path loads by both name and type, while the sync path below loads by
 				// name only and so ignores type.
-				AssetBundleRequest request =SpBundle.getAssetBundle (url, version).LoadAsync(resName, type);
+				AssetBundleRequest request =SpBundle.getAssetBundle (url, version)==null?null:SpBundle.getAssetBundle (url, version).LoadAsync(resName, type);
 				yield return request;
 				if(request==null||request.asset==null)
 				{

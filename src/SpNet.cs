@@ -123,7 +123,13 @@ public class SpNet : SpNetBase, INet
 			mCount = 0;
 			mEvents.Clear();
 		}
-		if( old != null ) old.Close();
+		if( old != null )
+		{
+			// Without Shutdown, closing while the read thread waits resets the connection (Linux)
+			// and the peer sees an error instead of an orderly close.
+			try { old.Shutdown(SocketShutdown.Both); } catch( SocketException ) { }
+			old.Close();
+		}
 	}
 
 	/// <summary>
