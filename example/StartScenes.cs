@@ -14,6 +14,8 @@ public static class Scenes
 		Player.RegisterScene(First, BuildLogo);
 		Player.RegisterScene("Start", BuildStart);
 		Player.RegisterScene("Loading", BuildLoading);
+		GameScene.Register();
+		Program.Shows["board"] = GameScene.ShowBoard;
 	}
 
 	public static GameObject Obj(string name, GameObject parent)

@@ -392,8 +392,9 @@ public class Map : MonoBehaviour
         int u = x, d = x;
         while (u - 1 >= 0 && t[u - 1, y] == c) u--;
         while (d + 1 < temporaryLine && t[d + 1, y] == c) d++;
+        bool hasRow = line.Count > 0;
         if (d - u >= 2)
-            for (int i = u; i <= d; i++) if (i != x || line.Count == 0) line.Add(new int[] { i, y });
+            for (int i = u; i <= d; i++) if (i != x || !hasRow) line.Add(new int[] { i, y });
         return line.Count > 0 ? line : null;
     }
 
