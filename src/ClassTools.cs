@@ -145,7 +145,7 @@ using System.Text;
     /// <param name="num">数量</param>
     public static void Buy_Prop(int propid, int money, int num)
     {
-        if (money > GameData._Peas)
+        if (money * num > GameData._Peas)
         {
             mInstance.FontDiaLog("您的豌豆币不足...");
         }

@@ -535,9 +535,10 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
     public void UpdataStarReward(string id, string num, string starnum)
     {
 
-        // GameObject.Find returns one active object named "StarReward_Item(Clone)", so only that
-        // single item's icon, count and name are written here.
-        GameObject StarReward_Item = GameObject.Find("StarReward_Item(Clone)");
+        // Only the newest item, the last child, is written: the one InitUIGrid replaced on a
+        // reopen is destroyed at the end of the frame and would be found first by name.
+        Transform items = GameObject.Find("StarReward_Items").transform;
+        GameObject StarReward_Item = items.GetChild(items.childCount - 1).gameObject;
         GameObject.Find("Num_Lable").GetComponent<UILabel>().text = starnum;
         StarReward_Item.transform.FindChild("StarReward_Icon").GetComponent<UISprite>().spriteName = id;
         StarReward_Item.transform.FindChild("StarReward_Item_Num").GetComponent<UILabel>().text = "x" + num;
@@ -698,6 +699,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                     if (int.Parse(sList[GameData._SignInNum].Id) < 10)
                     {
                         ClassTools.UpdatePersonData(_Sign);
+                        InitUI();
                     }
                     else
                     {
@@ -759,6 +761,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                 {
                     Dictionary<string, object> _Exchange = (Dictionary<string, object>)((Dictionary<string, object>)message.JsonData)["data"];
                     ClassTools.UpdatePersonData(_Exchange);
+                    InitUI();
                     ClassTools.mInstance.FontDiaLog("兑换成功.");
                 }
                 break;

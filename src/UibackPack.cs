@@ -134,7 +134,7 @@ public class UibackPack : MonoBehaviour
     /// </summary>
     public void GetMoreStarOnClick(GameObject go)
     {
-        GameData._Level = mlist[(int)UIEventListener.Get(go).parameter].Level_num; //获取选中level值
+        GameData.Level = mlist[(int)UIEventListener.Get(go).parameter].Level_num; //获取选中level值
         GameObject.Find("GetMoreStar").GetComponent<TweenScale>().PlayReverse(); //获取更多星星 关闭动画执行
         GameObject CheckPoint = GameObject.Find("MoreLevels");
         for (int i = 0; i < CheckPoint.transform.childCount; i++)
