@@ -86,6 +86,10 @@ public static class Program
 		{
 			Console.WriteLine(e.Message);
 		}
+		catch (FormatException)
+		{
+			Console.WriteLine("not a number: " + line);
+		}
 		return true;
 	}
 
@@ -99,15 +103,45 @@ public static class Program
 	/// </summary>
 	static GameObject Active(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Lookup(name, true);
 		if (go == null) throw new ArgumentException("no active object " + name);
 		return go;
 	}
 
 	static GameObject Any(string name)
 	{
-		GameObject go = Player.Find(name);
+		GameObject go = Lookup(name, false);
 		if (go == null) throw new ArgumentException("no object " + name);
+		return go;
+	}
+
+	/// <summary>
+	/// An object by name or path; after the first, a part of the path may end in #N for the N-th
+	/// child of that name, as clones share their names.
+	/// </summary>
+	static GameObject Lookup(string name, bool activeOnly)
+	{
+		if (name.IndexOf('#') < 0) return activeOnly ? GameObject.Find(name) : Player.Find(name);
+		string[] parts = name.Split('/');
+		GameObject go = activeOnly ? GameObject.Find(parts[0]) : Player.Find(parts[0]);
+		for (int i = 1; i < parts.Length && go != null; i++)
+		{
+			string part = parts[i];
+			int n = 1;
+			int hash = part.LastIndexOf('#');
+			if (hash > 0)
+			{
+				n = int.Parse(part.Substring(hash + 1), CultureInfo.InvariantCulture);
+				part = part.Substring(0, hash);
+			}
+			Transform parent = go.transform;
+			go = null;
+			for (int c = 0; c < parent.childCount && go == null; c++)
+			{
+				GameObject child = parent.GetChild(c).gameObject;
+				if (child.name == part && (!activeOnly || child.activeSelf) && --n == 0) go = child;
+			}
+		}
 		return go;
 	}
 

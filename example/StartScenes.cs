@@ -14,6 +14,7 @@ public static class Scenes
 		Player.RegisterScene(First, BuildLogo);
 		Player.RegisterScene("Start", BuildStart);
 		Player.RegisterScene("Loading", BuildLoading);
+		MainUIScene.Register();
 		GameScene.Register();
 		Program.Shows["board"] = GameScene.ShowBoard;
 	}

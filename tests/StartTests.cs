@@ -34,6 +34,16 @@ public class StartTests
 	}
 
 	[Fact]
+	public void SettingsAreReadAtTheStart()
+	{
+		TestHost.Start("Start");
+		TestHost.Run("wait 0.1");
+		Assert.Equal(60, Application.targetFrameRate);
+		Assert.Equal("http://127.0.0.1:8002/index/login", GameData.LoginHttp);
+		Assert.Equal("http://127.0.0.1:8002/user/update_user_info", SpPlayer.uploadDataUrl);
+	}
+
+	[Fact]
 	public void TitlePlaysItsStayAnimationsAndItsClick()
 	{
 		TestHost.Start("Start");
@@ -96,8 +106,7 @@ public class StartTests
 		TestHost.Run("wait 1.9");
 		Assert.Equal("Loading", Player.CurrentScene);
 		TestHost.Run("wait 0.3");
-		Assert.Equal("MainUI", GameData.SenceName);
-		Assert.Contains("'MainUI'", TestHost.TakeLog());
+		Assert.Equal("MainUI", Player.CurrentScene);
 	}
 
 	[Fact]
