@@ -385,6 +385,18 @@ public class MainUITests
 	}
 
 	[Fact]
+	public void PickupIconFliesFromLevel69ToLevel70()
+	{
+		Menu();
+		Run("wait 1.1");
+		Transform icon = Player.Find("Offset/Icon(Clone)").transform;
+		Assert.Equal(new Vector3(100, 1597.4f, 0), icon.localPosition);
+		Run("wait 2.1");
+		Assert.Equal(new Vector3(200, 1597.4f, 0), icon.localPosition);
+		NoErrors();
+	}
+
+	[Fact]
 	public void Job10_CountryRankFillsItsGridWithItsRows()
 	{
 		Menu();

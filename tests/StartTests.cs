@@ -110,6 +110,20 @@ public class StartTests
 	}
 
 	[Fact]
+	public void LoadingIconAndCloudTurnAboutTheCenter()
+	{
+		TestHost.Start("Loading");
+		Transform icon = Player.Find("Loading_Icon").transform;
+		Transform cloud = Player.Find("Cloud").transform;
+		Vector3 iconFrom = icon.position, cloudFrom = cloud.position;
+		TestHost.Run("wait 0.5");
+		Assert.NotEqual(iconFrom, icon.position);
+		Assert.NotEqual(cloudFrom, cloud.position);
+		Assert.Equal(40f, Vector3.Distance(Vector3.zero, icon.position), 3);
+		Assert.Equal(120f, Vector3.Distance(Vector3.zero, cloud.position), 3);
+	}
+
+	[Fact]
 	public void LoginPluginCallbackStoresItsKeysAndLogsInAgain()
 	{
 		using (Server server = new Server())
