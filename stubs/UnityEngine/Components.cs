@@ -108,6 +108,7 @@ namespace UnityEngine
     {
         private float playSpeed = 1f;
         internal string state;   // nothing is animated; the last state asked for is kept
+        internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public float speed
         {
@@ -127,10 +128,12 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
+            parameters[name] = value;
         }
 
         public void SetInteger(string name, int value)
         {
+            parameters[name] = value;
         }
     }
 
