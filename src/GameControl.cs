@@ -801,8 +801,8 @@ public class GameControl : MonoBehaviour
     /// </summary>
     public void InitPassLevel_Panel(int starLevel, int score)
     {
-        InitStar(GameData.Level, starLevel);
-        Pass_Prop(GameData.Level);
+        InitStar(LevelIndex, starLevel);
+        Pass_Prop(LevelIndex);
     }
 
     /// <summary>

@@ -425,6 +425,10 @@ public class MainUITests
 			Assert.Equal("Loading|Game|0", Player.CurrentScene + "|" + GameData.SenceName + "|" + GameData.Level);
 			Assert.True(PropUsingCount.IsSpeed);
 			Assert.Empty(PropUsingCount.Speed_PropType);
+			// Sixty seconds without a move end the run through the victory panel.
+			Run("wait 2.5", "wait 65");
+			Assert.Equal(eGameState.End, GameControl.GetInstance().GameState);
+			Assert.Equal("1", Text("Reward_Pass_Title/Label"));
 			NoErrors();
 		}
 		finally
