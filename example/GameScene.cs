@@ -322,7 +322,13 @@ public static class GameScene
 			if (p != null && Open(p) == "open") sb.Append(' ').Append(p.gameObject.name);
 		if (GameProp.GetInstance().ShopPanel.activeSelf) sb.Append(" Shop_Panel");
 		if (Teaching.GetInstance().isTeaching && Teaching.GetInstance().TWarn.transform.localPosition.x < 800)
-			sb.Append("  teach: ").Append(Teaching.GetInstance().TWarnLabel.text);
+		{
+			Teaching teach = Teaching.GetInstance();
+			sb.Append("  teach: ").Append(teach.TWarnLabel.text);
+			int[,] move = teach.TeachData[teach.CurTeachIndex].FixMove;
+			if (teach.TeachData[teach.CurTeachIndex].NextT == NEXT_TYPE.Move && move != null)
+				sb.Append(" (Cell_").Append(move[0, 0]).Append('_').Append(move[0, 1]).Append(" with Cell_").Append(move[1, 0]).Append('_').Append(move[1, 1]).Append(')');
+		}
 		sb.AppendLine();
 		sb.Append("    ");
 		for (int j = 0; j < map.temporaryRank; j++) sb.Append(j.ToString().PadRight(7));

@@ -415,7 +415,7 @@ public class BoardTests
 		Teaching t = Teaching.GetInstance();
 		Assert.True(t.isTeaching);
 		Assert.Equal(0, t.CurTeachIndex);
-		Assert.Contains("Collect", t.TWarnLabel.text);
+		Assert.Contains("收集", t.TWarnLabel.text);
 		Assert.True(t.TWarnButton.gameObject.activeSelf);
 		Player.Click(t.TWarnButton.gameObject);
 		Assert.Equal(1, t.CurTeachIndex);
