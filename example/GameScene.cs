@@ -2,6 +2,7 @@
 // labels, toggles and buttons they hold, and the button and tween callbacks the scene wires.
 using System.Text;
 using UnityEngine;
+using static Scenes;
 
 public static class GameScene
 {
@@ -20,23 +21,6 @@ public static class GameScene
 		GameObject go = Obj(name, parent);
 		go.transform.localPosition = new Vector3(x, y, 0);
 		return go;
-	}
-
-	static UILabel Label(string name, GameObject parent)
-	{
-		return Obj(name, parent).AddComponent<UILabel>();
-	}
-
-	static UIButton Button(string name, GameObject parent, params EventDelegate[] calls)
-	{
-		UIButton b = Obj(name, parent).AddComponent<UIButton>();
-		b.onClick.AddRange(calls);
-		return b;
-	}
-
-	static EventDelegate Call(MonoBehaviour target, string method)
-	{
-		return new EventDelegate(target, method);
 	}
 
 	// A panel that tweens its scale from 0 (closed) to 1 (open).
@@ -69,10 +53,8 @@ public static class GameScene
 		uiRoot.AddComponent<Camera>();
 		GameObject anchor = Obj("Anchor", uiRoot);
 
-		GameObject manager = Obj("GameManager", null);
-		manager.AddComponent<ClassTools>();
-		GameMusic music = manager.AddComponent<GameMusic>();
-		music.MBGPlay = manager.AddComponent<AudioSource>();
+		GameMusic music = Manager();
+		GameObject manager = music.gameObject;
 		GameControl control = manager.AddComponent<GameControl>();
 		PlayLogic logic = manager.AddComponent<PlayLogic>();
 		Map map = manager.AddComponent<Map>();
@@ -176,8 +158,8 @@ public static class GameScene
 		Button("Continue_btn", stopPanel, Call(control, "ContinueGame"));
 		Button("RePlay_btn", stopPanel, Call(warning, "RePlayWarningAccess"));
 		Button("Exit_btn", stopPanel, Call(warning, "ExitWarningAccess"));
-		music.MusicToggle = control.MusicToggle = Toggle("Music_Toggle", stopPanel, music, "MusicClick");
-		music.SoundToggle = control.SoundToggle = Toggle("Sound_Toggle", stopPanel, music, "SoundClick");
+		music.MusicToggle = control.MusicToggle = Toggle("Music_Toggle", stopPanel, Call(music, "MusicClick"));
+		music.SoundToggle = control.SoundToggle = Toggle("Sound_Toggle", stopPanel, Call(music, "SoundClick"));
 
 		warning.WarningPanel = Panel<TweenScale>("Warning_Panel", anchor);
 		warning.MainInfor = Label("Main_Label", warning.WarningPanel.gameObject);
@@ -271,14 +253,6 @@ public static class GameScene
 		teach.TouMingShade.SetActive(false);
 		teach.UPTouMingShade.SetActive(false);
 		teach.DownTouMingShade.SetActive(false);
-	}
-
-	static UIToggle Toggle(string name, GameObject parent, MonoBehaviour music, string method)
-	{
-		UIToggle toggle = Obj(name, parent).AddComponent<UIToggle>();
-		toggle.value = true;
-		toggle.onChange.Add(new EventDelegate(music, method));
-		return toggle;
 	}
 
 	static string Open(UITweener tw)

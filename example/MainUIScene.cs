@@ -3,6 +3,7 @@
 // components and inspector values the menu scripts read and the callbacks the scene wires.
 using System.Text;
 using UnityEngine;
+using static Scenes;
 
 public static class MainUIScene
 {
@@ -20,28 +21,11 @@ public static class MainUIScene
 		return Scenes.Obj(name, parent);
 	}
 
-	static UILabel Label(string name, GameObject parent)
-	{
-		return Obj(name, parent).AddComponent<UILabel>();
-	}
-
 	static UISprite Sprite(string name, GameObject parent, bool on)
 	{
 		UISprite sprite = Obj(name, parent).AddComponent<UISprite>();
 		sprite.enabled = on;
 		return sprite;
-	}
-
-	static GameObject Button(string name, GameObject parent, params EventDelegate[] calls)
-	{
-		GameObject go = Obj(name, parent);
-		go.AddComponent<UIButton>().onClick.AddRange(calls);
-		return go;
-	}
-
-	static EventDelegate Call(MonoBehaviour target, string method)
-	{
-		return new EventDelegate(target, method);
 	}
 
 	// A panel that tweens its scale from 0 (closed) to 1 (open).
@@ -82,10 +66,7 @@ public static class MainUIScene
 		Camera camera = Obj("Camera", uiRoot).AddComponent<Camera>();
 		GameObject anchor = Obj("Anchor", uiRoot);
 
-		GameObject manager = Obj("GameManager", null);
-		manager.AddComponent<ClassTools>();
-		GameMusic music = manager.AddComponent<GameMusic>();
-		music.MBGPlay = manager.AddComponent<AudioSource>();
+		GameMusic music = Manager();
 
 		// Start order: LevelManage before MainUIManage (its no-power flag) and UibackPack (SetColor);
 		// TimeManage after MainUIManage, whose InitUI it calls.
@@ -224,8 +205,8 @@ public static class MainUIScene
 		// Settings (_MainPanel[4]): music and sound, farm id (button 14), CD key (button 15)
 		GameObject setting = Hidden("Setting_Panel", anchor, "Setting_Close");
 		main._MainPanel[4] = setting;
-		main.MusicTog = music.MusicToggle = Toggle("MusicTog", setting, music, "MusicClick");
-		main.SoundTog = music.SoundToggle = Toggle("SoundTog", setting, music, "SoundClick");
+		main.MusicTog = music.MusicToggle = Toggle("MusicTog", setting, Call(music, "MusicClick"));
+		main.SoundTog = music.SoundToggle = Toggle("SoundTog", setting, Call(music, "SoundClick"));
 		main.FramId = Label("FramId", setting);
 		main._MainBtns[14] = Obj("FramId_btn", setting);
 		main._Cdk_Input = Obj("CDKey_Input", setting).AddComponent<UIInput>();
@@ -280,14 +261,6 @@ public static class MainUIScene
 		setting.SetActive(false);
 		bag.SetActive(false);
 		shop.SetActive(false);
-	}
-
-	static UIToggle Toggle(string name, GameObject parent, MonoBehaviour music, string method)
-	{
-		UIToggle toggle = Obj(name, parent).AddComponent<UIToggle>();
-		toggle.value = true;
-		toggle.onChange.Add(new EventDelegate(music, method));
-		return toggle;
 	}
 
 	/// <summary>

@@ -38,10 +38,7 @@ public static class Scenes
 		GameObject root = Obj("UI Root", null);
 		GameObject anchor = Obj("Anchor", root);
 
-		GameObject manager = Obj("GameManager", null);
-		manager.AddComponent<ClassTools>();
-		GameMusic music = manager.AddComponent<GameMusic>();
-		music.MBGPlay = manager.AddComponent<AudioSource>();
+		GameMusic music = Manager();
 
 		GameObject title = Obj("Title", anchor);
 		title.AddComponent<Animator>();
@@ -57,16 +54,47 @@ public static class Scenes
 		start._Farm_Id = Obj("Farm_Id", anchor).AddComponent<UILabel>();
 		Obj("Loading_label", anchor).AddComponent<UILabel>();
 
-		start._Music_Toggle = music.MusicToggle = Toggle("Music_Toggle", anchor, music, "MusicClick", start, "SetMusic");
-		start._Sound_Toggle = music.SoundToggle = Toggle("Sound_Toggle", anchor, music, "SoundClick", start, "SetSound");
+		start._Music_Toggle = music.MusicToggle = Toggle("Music_Toggle", anchor, Call(music, "MusicClick"), Call(start, "SetMusic"));
+		start._Sound_Toggle = music.SoundToggle = Toggle("Sound_Toggle", anchor, Call(music, "SoundClick"), Call(start, "SetSound"));
 	}
 
-	static UIToggle Toggle(string name, GameObject parent, MonoBehaviour music, string musicMethod, MonoBehaviour page, string pageMethod)
+	/// <summary>
+	/// The object carrying ClassTools and GameMusic with its music source, as every scene has it.
+	/// </summary>
+	public static GameMusic Manager()
+	{
+		GameObject manager = Obj("GameManager", null);
+		manager.AddComponent<ClassTools>();
+		GameMusic music = manager.AddComponent<GameMusic>();
+		music.MBGPlay = manager.AddComponent<AudioSource>();
+		return music;
+	}
+
+	public static UILabel Label(string name, GameObject parent)
+	{
+		return Obj(name, parent).AddComponent<UILabel>();
+	}
+
+	public static UIButton Button(string name, GameObject parent, params EventDelegate[] calls)
+	{
+		UIButton b = Obj(name, parent).AddComponent<UIButton>();
+		b.onClick.AddRange(calls);
+		return b;
+	}
+
+	public static EventDelegate Call(MonoBehaviour target, string method)
+	{
+		return new EventDelegate(target, method);
+	}
+
+	/// <summary>
+	/// A toggle that starts on, running its calls whenever its value changes.
+	/// </summary>
+	public static UIToggle Toggle(string name, GameObject parent, params EventDelegate[] onChange)
 	{
 		UIToggle toggle = Obj(name, parent).AddComponent<UIToggle>();
 		toggle.value = true;
-		toggle.onChange.Add(new EventDelegate(music, musicMethod));
-		toggle.onChange.Add(new EventDelegate(page, pageMethod));
+		toggle.onChange.AddRange(onChange);
 		return toggle;
 	}
 
