@@ -10,20 +10,13 @@ using Xunit;
 /// </summary>
 public class BoardTests
 {
-	static StringWriter log;
-
 	/// <summary>
 	/// Opens the Game scene at a level the way the main menu leaves things: levels, items and bag
 	/// loaded, the chosen level saved, the menu's LevelManage left behind.
 	/// </summary>
 	internal static void StartLevel(int level, bool speed = false, bool wait = true, params int[] bag)
 	{
-		Player.Reset();
-		Application.persistentDataPath = Directory.CreateTempSubdirectory("board").FullName;
-		Scenes.Register();
-		GameScene.Register();
-		log = new StringWriter();
-		Console.SetOut(log);
+		TestHost.Reset(true);
 		string db = Application.persistentDataPath + "/PLATFORM_GAME.db";
 		File.Copy(Path.Combine(AppContext.BaseDirectory, "Assets/StreamingAssets/PLATFORM_GAME.db"), db);
 		ClassTools.dataPath = "URI=file:" + db;
@@ -557,10 +550,9 @@ public class BoardTests
 	{
 		StartLevel(1);
 		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_TY);
-		Program.Shows["board"] = GameScene.ShowBoard;
-		log.GetStringBuilder().Clear();
+		TestHost.TakeLog();
 		Program.Run("show board");
-		string grid = log.ToString();
+		string grid = TestHost.TakeLog();
 		Assert.Contains("level 1  steps 20  score 0", grid);
 		Assert.Contains("goals KG=10 XHS=10", grid);
 		Assert.Contains("0   TY     TY     KG     TY", grid);

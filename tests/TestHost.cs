@@ -16,6 +16,16 @@ public static class TestHost
 
 	public static void Start(string scene, bool freshData = true)
 	{
+		Reset(freshData);
+		Player.LoadScene(scene);
+		Player.Frame();
+	}
+
+	/// <summary>
+	/// A fresh engine with the host's scenes, a new log and, when asked, a new data folder.
+	/// </summary>
+	public static void Reset(bool freshData)
+	{
 		Player.Reset();
 		if (freshData) Application.persistentDataPath = Directory.CreateTempSubdirectory("game").FullName;
 		if (!registered)
@@ -25,8 +35,6 @@ public static class TestHost
 		}
 		log = new StringWriter();
 		Console.SetOut(log);
-		Player.LoadScene(scene);
-		Player.Frame();
 	}
 
 	public static void Run(params string[] commands)
