@@ -52,7 +52,7 @@ public class EventDelegate
         {
             return;
         }
-        MethodInfo method = FindMethod(target.GetType(), methodName);
+        MethodInfo method = Player.FindMethod(target.GetType(), methodName, -1);
         if (method == null)
         {
             Debug.LogError("EventDelegate: " + target.GetType().Name + "." + methodName + " not found");
@@ -77,22 +77,6 @@ public class EventDelegate
             }
         }
         method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
-    }
-
-    static MethodInfo FindMethod(Type type, string name)
-    {
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            foreach (MethodInfo m in t.GetMethods(flags))
-            {
-                if (m.Name == name && m.GetParameters().Length <= 1)
-                {
-                    return m;
-                }
-            }
-        }
-        return null;
     }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)

@@ -7,8 +7,10 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 
-// The tests read what the stand-ins recorded (an Animator's state).
+// The tests read what the stand-ins recorded (an Animator's state); NGUI's replacement finds
+// inspector-wired methods the way the engine finds messages.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Game.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NGUI")]
 
 namespace UnityEngine
 {
