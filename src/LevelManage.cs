@@ -133,7 +133,7 @@ public class LevelManage : MonoBehaviour
 				// GameData.Level is set before the range check, so it holds the clicked number
 				// even when the level is refused.
 				GameData.Level = int.Parse (go.name); 
-				if (int.Parse (go.name) > 150) {
+				if (int.Parse (go.name) > GameData.lList.Count) {
 						ClassTools.mInstance.FontDiaLog ("关卡未开启..敬请期待...");
 						return;
 				}
