@@ -316,6 +316,7 @@ public class UIGridView : MonoBehaviour {
             ClassTools.ChangePersonState("Power", "3");
         else if(pList[0].PropId.ToString()=="12")
             ClassTools.ChangePersonState("Power", "5");
+            MainUIManage.mInstance.GetComponent<TimeManage>().InitTime();
             MainUIManage.mInstance.InitUI();
 
     }

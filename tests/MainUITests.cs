@@ -207,6 +207,16 @@ public class MainUITests
 	}
 
 	[Fact]
+	public void AHeartBelowFullPowerKeepsItsGainAndTheCountdownGoesOnFromIt()
+	{
+		Menu(() => { ClassTools.ChangePersonState("Power", "-4"); ClassTools.UpdateBagProp("10", "1"); });
+		Run("click Bag_btn", "click Bag_Items/Bag_Item(Clone)/Icon", "click Bag_Use", "wait 1.5");
+		Assert.Equal("2", Text("Power_State/Label"));
+		Assert.Equal("9:59", Text("NotPower_Notice_Label"));
+		NoErrors();
+	}
+
+	[Fact]
 	public void Job6_PeaAndGoldPacksAreListedButNotSold()
 	{
 		Menu();
