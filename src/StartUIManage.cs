@@ -152,7 +152,7 @@ public class StartUIManage : MonoBehaviour,SpIHttpProtocol
         get
         {
 			return new int [] {1011,
-			1001,2026};
+			1001,2026,CommandConst.GetNoticeSuccess,CommandConst.GetNoticeFail,CommandConst.GetNoticeJinHua};
         }
     }
 
@@ -188,6 +188,17 @@ public class StartUIManage : MonoBehaviour,SpIHttpProtocol
 
 		case 2026:
 			UpDateSqlite();
+			break;
+		//兑换码
+		case CommandConst.GetNoticeSuccess:
+			ClassTools.UpdatePersonData((Dictionary<string, object>)((Dictionary<string, object>)message.JsonData)["data"]);
+			ClassTools.mInstance.FontDiaLog("兑换成功.");
+			break;
+		case CommandConst.GetNoticeFail:
+			ClassTools.mInstance.FontDiaLog("兑换失败.");
+			break;
+		case CommandConst.GetNoticeJinHua:
+			ClassTools.mInstance.FontDiaLog("兑换码已被使用.");
 			break;
 		}
 	}

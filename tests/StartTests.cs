@@ -85,15 +85,17 @@ public class StartTests
 	}
 
 	[Fact]
-	public void CdKeyBoxPostsItsCode()
+	public void CdKeyOnTheStartScreenCreditsItsRewardAndSaysSo()
 	{
 		using (Server server = new Server("GIFT1:pea_coin:50"))
 		{
 			TestHost.Start("Start");
-			TestHost.Run("wait 0.5", "type CDKey_Input GIFT1", "click CDKey_btn", "wait 0.2", "click CDKey_btn", "wait 0.2");
-			string log = TestHost.TakeLog();
-			Assert.Contains("\"code\":2008", log);
-			Assert.Contains("\"code\":2010", log);
+			TestHost.Run("wait 0.5", "type CDKey_Input GIFT1", "click CDKey_btn", "wait 0.2");
+			Assert.Equal("兑换成功.", TestHost.Find<UILabel>("Tip_Label").text);
+			TestHost.Run("click CDKey_btn", "wait 0.2");
+			Assert.Equal("兑换码已被使用.", TestHost.Find<UILabel>("Tip_Label").text);
+			TestHost.Run("click StartGame_btn", "wait 2.3");
+			Assert.Equal("50", TestHost.Find<UILabel>("Pea_State/Label").text);
 		}
 	}
 
