@@ -278,9 +278,7 @@ public static class SpPlayer
             node.property_id = dictNode["property_id"].ToString();
             node.property_num = dictNode["property_num"].ToString();
             node.grid_id = dictNode["grid_id"].ToString();
-            // The list is filled with PropertyNode objects here, not the dictionaries AddProperty
-            // stores, so the same list can hold either kind depending on which path filled it.
-            PropertyDict.Add(node);
+            AddProperty(node);
         }
 
         List<object> checkPointList = (List<object>)dataReturnValue["checkPointRecords"];
@@ -294,9 +292,7 @@ public static class SpPlayer
             node.star = dictNode["star"].ToString();
             node.score = dictNode["score"].ToString();
             node.is_finish = dictNode["is_finish"].ToString();
-            // The list is filled with CheckPointNode objects here, not the dictionaries
-            // AddCheckPoint stores.
-            CheckPointDict.Add(node);
+            AddCheckPoint(node);
         }
     }
 
@@ -323,14 +319,12 @@ public static class SpPlayer
 
         for (i = 0; i < PropertyDict.Count; i++)
         {
-            // Entries must be PropertyNode objects, as Deserialize stores them, or the cast
-            // throws.
-            PropertyNode node = (PropertyNode)PropertyDict[i];
+            Dictionary<string, object> node = (Dictionary<string, object>)PropertyDict[i];
             UnityEngine.Debug.Log("<color=blue>******************Property[" + i + "]**********************</color>");
-            UnityEngine.Debug.Log("<color=blue>id               :   </color>" + "<color=white>" + node.id + "</color>");
-            UnityEngine.Debug.Log("<color=blue>property_id      :   </color>" + "<color=white>" + node.property_id + "</color>");
-            UnityEngine.Debug.Log("<color=blue>property_num     :   </color>" + "<color=white>" + node.property_num + "</color>");
-            UnityEngine.Debug.Log("<color=blue>grid_id          :   </color>" + "<color=white>" + node.grid_id + "</color>");
+            UnityEngine.Debug.Log("<color=blue>id               :   </color>" + "<color=white>" + node["id"] + "</color>");
+            UnityEngine.Debug.Log("<color=blue>property_id      :   </color>" + "<color=white>" + node["property_id"] + "</color>");
+            UnityEngine.Debug.Log("<color=blue>property_num     :   </color>" + "<color=white>" + node["property_num"] + "</color>");
+            UnityEngine.Debug.Log("<color=blue>grid_id          :   </color>" + "<color=white>" + node["grid_id"] + "</color>");
             UnityEngine.Debug.Log("<color=blue>******************Property[" + i + "]**********************</color>");
         }
 
@@ -340,16 +334,14 @@ public static class SpPlayer
 
         for (i = 0; i < CheckPointDict.Count; i++)
         {
-            // Entries must be CheckPointNode objects, as Deserialize stores them, or the cast
-            // throws.
-            CheckPointNode node = (CheckPointNode)CheckPointDict[i];
+            Dictionary<string, object> node = (Dictionary<string, object>)CheckPointDict[i];
             UnityEngine.Debug.Log("<color=green>*****************ChackPoint[" + i + "]***********************</color>");
-            UnityEngine.Debug.Log("<color=green>farm_id         :   </color>" + "<color=white>" + node.farm_id + "</color>");
-            UnityEngine.Debug.Log("<color=green>check_point_id  :   </color>" + "<color=white>" + node.check_point_id + "</color>");
-            UnityEngine.Debug.Log("<color=green>star            :   </color>" + "<color=white>" + node.star + "</color>");
-            UnityEngine.Debug.Log("<color=green>score           :   </color>" + "<color=white>" + node.score + "</color>");
+            UnityEngine.Debug.Log("<color=green>farm_id         :   </color>" + "<color=white>" + node["farm_id"] + "</color>");
+            UnityEngine.Debug.Log("<color=green>check_point_id  :   </color>" + "<color=white>" + node["check_point_id"] + "</color>");
+            UnityEngine.Debug.Log("<color=green>star            :   </color>" + "<color=white>" + node["star"] + "</color>");
+            UnityEngine.Debug.Log("<color=green>score           :   </color>" + "<color=white>" + node["score"] + "</color>");
             // Unlike the other lines, this value is not wrapped in a white colour tag.
-            UnityEngine.Debug.Log("<color=green>is_finish       :   </color>" + node.is_finish + "</color>");
+            UnityEngine.Debug.Log("<color=green>is_finish       :   </color>" + node["is_finish"] + "</color>");
             UnityEngine.Debug.Log("<color=green>****************ChackPoint[" + i + "]************************</color>");
         }
 

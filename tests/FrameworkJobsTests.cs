@@ -316,8 +316,16 @@ public class FrameworkJobsTests
 			Assert.Contains("golds              :   </color><color=white>77</color>", log);
 			Assert.Contains("score           :   </color><color=white>900</color>", log);
 			Assert.DoesNotContain("Error:", log);
+
+			SpPlayer.UpdateCheckPoint(E_CHECKPOIMT_TYPE.SCORE, 2, 950);
+			SpPlayer.UpLoadToServer();
+			TestHost.Run("wait 0.2");
+			Assert.Contains("\"code\":2026", TestHost.TakeLog());
+			SpPlayer.DownLoadToClient();
+			TestHost.Run("wait 0.2");
+			Assert.Contains("score           :   </color><color=white>950</color>", TestHost.TakeLog());
 		}
-		// Deserialize leaves nodes in the lists that a later upload can't serialize: empty them.
+		// The profile lists are static: empty them for the other tests.
 		Dictionary<string, object> empty = (Dictionary<string, object>)SpJson.Deserialize(SpPlayer.Serialize());
 		empty["properties"] = new List<object>();
 		empty["checkPointRecords"] = new List<object>();

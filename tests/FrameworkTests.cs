@@ -44,15 +44,17 @@ public class FrameworkTests
 	[Fact]
 	public void PlayerProfileSurvivesARoundTripThroughJson()
 	{
+		TestHost.Start("Logo");
 		SpPlayer.farm_id = "10006430";
 		SpPlayer.powers = "5";
 		SpPlayer.AddProperty(new PropertyNode { id = "1", property_id = "13", property_num = "2", grid_id = "0" });
 		SpPlayer.AddCheckPoint(new CheckPointNode { farm_id = "10006430", check_point_id = "1", star = "3", score = "1200", is_finish = "1" });
+		SpPlayer.ShowDebug();
+		Assert.Contains("property_num     :   </color><color=white>2</color>", TestHost.TakeLog());
 		string text = SpPlayer.Serialize();
 		SpPlayer.farm_id = SpPlayer.powers = string.Empty;
 
 		SpPlayer.Deserialize((Dictionary<string, object>)SpJson.Deserialize(text));
-		TestHost.Start("Logo");
 		SpPlayer.ShowDebug();
 
 		string log = TestHost.TakeLog();
@@ -60,7 +62,7 @@ public class FrameworkTests
 		Assert.Contains("powers             :   </color><color=white>5</color>", log);
 		Assert.Contains("property_num     :   </color><color=white>2</color>", log);
 		Assert.Contains("1200", log);
-		// Deserialize leaves nodes in the lists that a later upload can't serialize: empty them.
+		// The profile lists are static: empty them for the other tests.
 		Dictionary<string, object> empty = (Dictionary<string, object>)SpJson.Deserialize(text);
 		empty["properties"] = new List<object>();
 		empty["checkPointRecords"] = new List<object>();
