@@ -466,7 +466,7 @@ public class Element : MonoBehaviour {
         }
         GameControl.GetInstance().NeedNumRemove(EIndex, ElementNum);
         if (GameBoss.GetInstance().isBossLevel) {
-            GameBoss.GetInstance().BossHpReduce(EIndex, ElementNum, true);
+            GameBoss.GetInstance().BossHpReduce(EIndex, ElementNum, false);
         }
     }
 
@@ -520,7 +520,7 @@ public class Element : MonoBehaviour {
                 transform.localPosition = pos;
                 //移动结束
                 if (Vector3.Distance(transform.localPosition, NeedTargetPos) < 1) {
-                    // On arrival, boss levels deduct health and play the hit animation; other
+                    // On arrival, boss levels lower the shown health and play the hit animation; other
                     // levels count the goal. Then the object is destroyed.
                     if (GameBoss.GetInstance().isBossLevel) {
                         GameBoss.GetInstance().BossHpReduce(EIndex, ElementNum, true);

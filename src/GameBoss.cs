@@ -109,8 +109,9 @@ public class GameBoss : MonoBehaviour {
             if (ele == GameControl.GetInstance().NeedArray[i]) {
                 // Every matching need slot deducts BossPower[i] times the count, e.g. power 2 and
                 // count 3 remove 6.
-                SetDisHp(BossDisHP - GameControl.GetInstance().BossPower[i] * mul);
-                SetHp(BossHP - GameControl.GetInstance().BossPower[i] * mul);
+                // isDis lowers the shown health (on landing), otherwise the real one (at take-off).
+                if (isDis) SetDisHp(BossDisHP - GameControl.GetInstance().BossPower[i] * mul);
+                else SetHp(BossHP - GameControl.GetInstance().BossPower[i] * mul);
             }
         }
     }

@@ -387,8 +387,11 @@ public class BoardTests
 		Assert.NotNull(GameBoss.GetInstance().BossAnim.GetComponent<Animator>());
 		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_KG);
 		Swap(0, 2, 0, 3);
+		// Three pieces at power 4: the real health drops at take-off, the shown one on landing.
+		for (int i = 0; i < 60 && GameBoss.GetInstance().BossHP == 100; i++) Player.Frame();
+		Assert.Equal("88|100", GameBoss.GetInstance().BossHP + "|" + GameBoss.GetInstance().BossDisHP);
 		Settle();
-		Assert.True(GameBoss.GetInstance().BossHP < 100);
+		Player.Run(3);
 		Assert.Equal(GameBoss.GetInstance().BossHP + "%", GameBoss.GetInstance().BossHPLabel.text);
 		GameBoss.GetInstance().BossHP = 1;
 		GameBoss.GetInstance().BossDisHP = 1;
