@@ -301,13 +301,15 @@ public class BoardTests
 		Settle();
 	}
 
-	static void Fire(SPECIAL_TYPE t, int x, int y)
+	static GameObject Fire(SPECIAL_TYPE t, int x, int y)
 	{
 		Board.CreateSpecialState(t, x, y, true);
-		Board.MySpecialState[x, y].GetComponent<SpecialState>().CurElementIndex = Type(x, y);
-		Logic.SpecialStateArray.Add(Board.MySpecialState[x, y]);
+		GameObject special = Board.MySpecialState[x, y];
+		special.GetComponent<SpecialState>().CurElementIndex = Type(x, y);
+		Logic.SpecialStateArray.Add(special);
 		Logic.LState = PlayLogic.LogicState.Special;
 		Logic.StarSpecialState();
+		return special;
 	}
 
 	[Fact]
@@ -315,7 +317,7 @@ public class BoardTests
 	{
 		StartLevel(6);
 		Board.CreateSpecialState(SPECIAL_TYPE.ONE, 6, 3, true);
-		Fire(SPECIAL_TYPE.TEN, 3, 3);
+		GameObject ten = Fire(SPECIAL_TYPE.TEN, 3, 3);
 		for (int k = 0; k < 9; k++)
 		{
 			Assert.Null(Board.MyElement[3, k]);
@@ -329,7 +331,8 @@ public class BoardTests
 		Settle();
 		foreach (GameObject go in row) Assert.DoesNotContain(go, Board.MyElement.Cast<GameObject>());
 		Assert.True(Full());
-		Assert.True(Board.MySpecialState[3, 3] == null);
+		Player.Run(10);
+		Assert.True(ten == null);
 	}
 
 	[Fact]
