@@ -432,7 +432,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
             for (int i = 0; i < 2; i++)
             {
                 // Each pass fills the labels with starList[0]. UpdataStarReward writes into
-                // whichever clone GameObject.Find returns.
+                // the last child of StarReward_Items.
                 UpdataStarReward(starList[0].id, starList[0].num, _starnum);
                 if (i == 0)
                 {
