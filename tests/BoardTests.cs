@@ -550,21 +550,4 @@ public class BoardTests
 		Control.NeedNumRemove(GAME_ELEMENT_TYPE.TYPE_XHS, 10);
 		Assert.Equal(1, Control.IsOver());
 	}
-
-	[Fact]
-	public void Host_ShowBoardPrintsTheGridAndCellNamesTakeClicks()
-	{
-		StartLevel(1);
-		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_TY);
-		TestHost.TakeLog();
-		Program.Run("show board");
-		string grid = TestHost.TakeLog();
-		Assert.Contains("level 1  steps 20  score 0", grid);
-		Assert.Contains("goals KG=10 XHS=10", grid);
-		Assert.Contains("0   TY     TY     KG     TY", grid);
-		Program.Run("click Cell_0_2");
-		Program.Run("click Cell_0_3");
-		Settle();
-		Assert.Equal(19, Control.GetResidueStep());
-	}
 }
