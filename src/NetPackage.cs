@@ -6,11 +6,6 @@ using System;
 /// </summary>
 public class NetPackage
 {
-	/// <summary>
-	/// Larger lengths are taken as a broken stream.
-	/// </summary>
-	public const int MaxLength = 16 * 1024 * 1024;
-
 	public int mainCode;
 	public byte[] body;
 
@@ -34,7 +29,7 @@ public class NetPackage
 
 	/// <summary>
 	/// Reads the package at the start of the first count bytes of buffer. Returns null while it
-	/// is incomplete; used is the number of bytes it took. Throws FormatException on a bad length.
+	/// is incomplete; used is the number of bytes it took.
 	/// </summary>
 	public static NetPackage FromBytes(byte[] buffer, int count, out int used)
 	{
@@ -44,10 +39,6 @@ public class NetPackage
 			return null;
 		}
 		int length = ReadInt(buffer, 0);
-		if( length < 4 || length > MaxLength )
-		{
-			throw new FormatException("Bad package length " + length);
-		}
 		if( count < 4 + length )
 		{
 			return null;

@@ -51,25 +51,12 @@ public class SpNet : SpNetBase, INet
 		}
 
 		NetPackage package = null;
-		bool broken = false;
 		lock( mLock )
 		{
-			try
-			{
-				int used;
-				package = NetPackage.FromBytes(mBuffer, mCount, out used);
-				mCount -= used;
-				Buffer.BlockCopy(mBuffer, used, mBuffer, 0, mCount);
-			}
-			catch( FormatException )
-			{
-				broken = true;
-			}
-		}
-		if( broken )
-		{
-			RaiseError(new ErrorEventArgs(new SocketException((int)SocketError.ProtocolType, "Bad package length")));
-			Close();
+			int used;
+			package = NetPackage.FromBytes(mBuffer, mCount, out used);
+			mCount -= used;
+			Buffer.BlockCopy(mBuffer, used, mBuffer, 0, mCount);
 		}
 		return package;
 	}
