@@ -685,15 +685,12 @@ public class Map : MonoBehaviour
     //特效和特殊状态
     //----------------------------------------
     /// <summary>
-    /// Spawns Effect/&lt;e&gt; on the cell, or null when the level has no art for it. Effects other than
-    /// the travelling one and the item shade go away after EffectTime.
+    /// Spawns Effect/&lt;e&gt; on the cell. Effects other than the travelling one and the item shade
+    /// go away after EffectTime.
     /// </summary>
     public GameObject CreateEffect(EffectEnum e, int x, int y)
     {
-        GameObject prefab = Resources.Load("Effect/" + e.ToString()) as GameObject;
-        if (prefab == null)
-            return null;
-        GameObject go = (GameObject)Instantiate(prefab);
+        GameObject go = (GameObject)Instantiate(Resources.Load("Effect/" + e.ToString()));
         go.transform.parent = EffectsFather.transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = MyPos[x, y].transform.localPosition;
