@@ -104,11 +104,24 @@ namespace UnityEngine
         }
     }
 
+    // The end of a clip, as a prefab's Animator gives it (the clips themselves are missing art):
+    // the state, its made-up length in seconds and the method its end event calls.
+    [Serializable]
+    public class AnimationClipEnd
+    {
+        public string state;
+        public float length;
+        public string function;
+    }
+
     public class Animator : Behaviour
     {
         private float playSpeed = 1f;
         internal string state;   // nothing is animated; the last state asked for is kept
         internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public List<AnimationClipEnd> clipEnds = new List<AnimationClipEnd>();
+        private AnimationClipEnd pendingEnd;
+        private float timeLeft;
 
         public float speed
         {
@@ -119,11 +132,13 @@ namespace UnityEngine
         public void Play(string stateName)
         {
             state = stateName;
+            BeginClip();
         }
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
             state = stateName;
+            BeginClip();
         }
 
         public void SetBool(string name, bool value)
@@ -134,6 +149,33 @@ namespace UnityEngine
         public void SetInteger(string name, int value)
         {
             parameters[name] = value;
+        }
+
+        // A newer Play replaces a pending end.
+        private void BeginClip()
+        {
+            pendingEnd = clipEnds.Find(c => c.state == state);
+            if (pendingEnd == null)
+                return;
+            timeLeft = pendingEnd.length;
+            Player.Animate(this);
+        }
+
+        // A frame of the clip at speed times the frame's time (speed 0 pauses it); at its end the
+        // event's method is sent to the animated object. False once nothing is pending.
+        internal bool Advance(float deltaTime)
+        {
+            if (pendingEnd == null || !IsAlive())
+                return false;
+            if (!enabled || !gameObject.activeInHierarchy)
+                return true;
+            timeLeft -= deltaTime * playSpeed;
+            if (timeLeft > 0f)
+                return true;
+            AnimationClipEnd end = pendingEnd;
+            pendingEnd = null;
+            Player.Send(gameObject, end.function, null);
+            return pendingEnd != null;
         }
     }
 

@@ -23,6 +23,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> pendingAwake = new List<MonoBehaviour>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Invocation> invokes = new List<Invocation>();
+        private static readonly List<Animator> animators = new List<Animator>();
         private static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
         private static int deferDepth;
         private static string pendingLoad;
@@ -110,6 +111,11 @@ namespace UnityEngine
             {
                 if (b.started && Runs(b))
                     CallMessage(b, "FixedUpdate");
+            }
+            foreach (Animator a in new List<Animator>(animators))
+            {
+                if (!a.Advance(deltaTime))
+                    animators.Remove(a);
             }
             RunInvokes();
             RunCoroutines();
@@ -210,6 +216,7 @@ namespace UnityEngine
             pendingAwake.Clear();
             coroutines.Clear();
             invokes.Clear();
+            animators.Clear();
             destroys.Clear();
             deferDepth = 0;
             pendingLoad = null;
@@ -497,6 +504,13 @@ namespace UnityEngine
                 while (inv.rate > 0f && !inv.cancelled && inv.owner.IsAlive() && time + 1e-6 >= inv.due);
             }
             invokes.RemoveAll(inv => inv.cancelled);
+        }
+
+        // An Animator whose clip has an end to raise.
+        internal static void Animate(Animator animator)
+        {
+            if (!animators.Contains(animator))
+                animators.Add(animator);
         }
 
         // ---- destroy ----
