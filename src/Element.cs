@@ -409,6 +409,21 @@ public class Element : MonoBehaviour {
             }
 		}
 		
+		//函数：动画结束
+		//功能：动画片段结束的事件按当前动画名继续:over回收自身,球和吧嗞继续播放队列,吧嗞第3级爆炸
+		public void AnimOver(){
+			if (CurAnimName == "over") {
+				if (Map.GetInstance().MyElement[EX, EY] == gameObject) {
+					Map.GetInstance().MyElement[EX, EY] = null;
+				}
+				Destroy(gameObject);
+			} else if (IsBoom) {
+				PlayLogic.GetInstance().BoomAnimOver(this);
+			} else if (CurAnimName != EIndex.ToString() + "_rising0") {
+				// ST rising 0 goes on when its SD pieces report.
+				PlayLogic.GetInstance().StartSTBZAnim();
+			}
+		}
 		//函数：停止动画
 		//功能：将动画脚本的速度设置为0
 		public void StopAnim(){

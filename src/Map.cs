@@ -31,8 +31,6 @@ public class Map : MonoBehaviour
     public float ControlSensitivity = 20;
     //特效存在时间
     public float EffectTime = 0.5f;
-    //ND动画时间
-    public float NDAnimTime = 0.5f;
 
     public bool HaveFour = true;
     public bool HaveFive = true;
@@ -66,7 +64,6 @@ public class Map : MonoBehaviour
     private int[] DropProbability;
     private Level CurLevel;
     private int FixDropIndex;
-    private int NDAnimCount;
 
     //关卡地图文本路径
     public static string MapPath = "Map/Level_";
@@ -88,7 +85,6 @@ public class Map : MonoBehaviour
             if (IsNormalElement(DropType[i])) normal.Add(DropType[i]);
         NormalRandomElementType = normal.ToArray();
         FixDropIndex = 0;
-        NDAnimCount = 0;
 
         //读取地图
         Node[,] nodes = new Node[MaxLine, MaxRank];
@@ -157,7 +153,6 @@ public class Map : MonoBehaviour
     //清除上一局
     private void ClearBoard()
     {
-        CancelInvoke("NDAnimOver");
         if (root == null)
             return;
         for (int i = 0; i < root.childCount; i++)
@@ -610,21 +605,7 @@ public class Map : MonoBehaviour
                     }
                 }
             }
-        if (num > 0)
-        {
-            NDAnimCount += num;
-            Invoke("NDAnimOver", NDAnimTime);
-        }
         return num;
-    }
-
-    //FadeND播放结束
-    private void NDAnimOver()
-    {
-        int n = NDAnimCount;
-        NDAnimCount = 0;
-        for (int i = 0; i < n; i++)
-            PlayLogic.GetInstance().SendNDAnimMessage();
     }
 
     //----------------------------------------

@@ -77,13 +77,13 @@ public class BoardTests
 	}
 
 	/// <summary>
-	/// Paints the board with five colours in a pattern that has no line and no move.
+	/// Paints the plain pieces with five colours in a pattern that has no line and no move.
 	/// </summary>
 	static void PaintNoMove()
 	{
 		for (int i = 0; i < Board.temporaryLine; i++)
 			for (int j = 0; j < Board.temporaryRank; j++)
-				if (Board.MyElement[i, j] != null) SetType(i, j, (GAME_ELEMENT_TYPE)((i * 2 + j) % 5));
+				if (Board.MyElement[i, j] != null && Board.IsNormalElement(Type(i, j))) SetType(i, j, (GAME_ELEMENT_TYPE)((i * 2 + j) % 5));
 	}
 
 	static bool Full()
@@ -170,14 +170,37 @@ public class BoardTests
 	}
 
 	/// <summary>
-	/// Row 0 becomes A A B A for a swap of (0,2) and (0,3) that lines up three of A.
+	/// The row becomes A A B A for a swap of (row,2) and (row,3) that lines up three of A.
 	/// </summary>
-	static void PaintLineMove(GAME_ELEMENT_TYPE a)
+	static void PaintLineMove(GAME_ELEMENT_TYPE a, int row = 0)
 	{
 		PaintNoMove();
-		for (int j = 0; j < 4; j++) SetType(0, j, j == 2 ? (a == GAME_ELEMENT_TYPE.TYPE_KG ? GAME_ELEMENT_TYPE.TYPE_XHS : GAME_ELEMENT_TYPE.TYPE_KG) : a);
-		for (int j = 4; j < 6; j++) if (Type(0, j) == a) SetType(0, j, GAME_ELEMENT_TYPE.TYPE_TY);
+		for (int j = 0; j < 4; j++) SetType(row, j, j == 2 ? (a == GAME_ELEMENT_TYPE.TYPE_KG ? GAME_ELEMENT_TYPE.TYPE_XHS : GAME_ELEMENT_TYPE.TYPE_KG) : a);
+		for (int j = 4; j < 6; j++) if (Type(row, j) == a) SetType(row, j, GAME_ELEMENT_TYPE.TYPE_TY);
 		Assert.False(Board.HasLine());
+	}
+
+	[Fact]
+	public void Job8_AGroupMixingNdAndPlainPiecesFadesThenGoes()
+	{
+		StartLevel(1);
+		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_TY);
+		Element nd = Board.GetMyElement(0, 0);
+		nd.SetND(true);
+		Swap(0, 2, 0, 3);
+		Settle();
+		Assert.True(nd == null);
+	}
+
+	[Fact]
+	public void Job8_PiecesRemovedWithTheirOverClipLeaveNoObjectBehind()
+	{
+		StartLevel(1);
+		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_TY);
+		Swap(0, 2, 0, 3);
+		Settle();
+		Player.Run(3);
+		foreach (Element e in Board.root.GetComponentsInChildren<Element>()) Assert.Contains(e.gameObject, Board.MyElement.Cast<GameObject>());
 	}
 
 	[Fact]
