@@ -319,7 +319,9 @@ public static class GameScene
 					e.gameObject.name = "Cell_" + i + "_" + j;
 					cell = e.EIndex.ToString().Substring(5);
 					if (e.ElementNum > 1) cell += "x" + e.ElementNum;
+					if (e.StateLevel > 0) cell += ":" + e.StateLevel;
 					if (e.IsBK) cell += "~";
+					if (e.isND) cell += "!";
 				}
 				if (map.MySpecialState[i, j] != null)
 				{

@@ -181,6 +181,24 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void Job8_StRisesTwice_BzFiresThriceAndBursts_XgLeaves_EachGoingOnToIdle()
+	{
+		StartLevel(7);
+		GameObject xg = Board.MyElement[2, 0], st = Board.MyElement[2, 1], bz = Board.MyElement[2, 2];
+		for (int n = 0; n < 3; n++)
+		{
+			PaintLineMove(GAME_ELEMENT_TYPE.TYPE_QZ, 1);
+			Swap(1, 2, 1, 3);
+			Settle();
+		}
+		// The third fire's four HX pieces reached their cells, and XG's last clip took it off the grid.
+		Assert.True(bz == null && xg == null);
+		Assert.Same(st, Board.MyElement[2, 1]);
+		Assert.Null(GameObject.Find("HX(Clone)"));
+		Assert.DoesNotContain(null, new[] { Board.MyElement[2, 0], Board.MyElement[2, 2] });
+	}
+
+	[Fact]
 	public void Job8_AGroupMixingNdAndPlainPiecesFadesThenGoes()
 	{
 		StartLevel(1);

@@ -95,7 +95,7 @@ public class MainUITests
 		Assert.Null(Player.Find("220").GetComponent<UIPlayTween>().tweenTarget);
 		Assert.Null(Player.Find("3").GetComponent<UIPlayTween>().tweenTarget);
 
-		Run("click 7");
+		Run("click 8");
 		Assert.Equal("关卡未开启..敬请期待...", Text("Tip_Label"));
 		NoErrors();
 	}

@@ -26,6 +26,8 @@ INSERT INTO DB_ITEM_REWARD (MissionId, Step, LevelType, Count, Power, Star, Firs
 (4, 22, '1|5', '15|15', '1', '900|1800|2700', '0|1|2|3|4|5', '17|17|17|17|16|16', '0|1|2|3|4|5', '17|17|17|17|16|16', '13|14|16', '16|1#17|1', 0, '0'),
 (5, 25, '0', '-1', '4', '1000|2000|3000', '0|1|2|3|4|5', '17|17|17|17|16|16', '0|1|2|3|4|5', '17|17|17|17|16|16', '13|14|16|18', '18|1#19|1', 2, '0'),
 (6, 25, '2|3|4', '15|15|15', '1', '1200|2400|3600', '0|1|2|3|4|5', '17|17|17|17|16|16', '0|1|2|3|4|5', '17|17|17|17|16|16', '13|14|16|18|19', '17|1#15|1', 0, '0');
+INSERT INTO DB_ITEM_REWARD (MissionId, Step, LevelType, Count, Power, Star, FirstRandomType, FirstRandomProbability, DropDownType, DropDownTypeProbability, Item, Reward, RandomND, ElementUp, BossID, RandomScale) VALUES
+(7, 30, '1|2', '12|12', '1', '800|1600|2400', '0|1|2|3|4', '20|20|20|20|20', '0|1|2|3|4', '20|20|20|20|20', '13|14', '13|1', '0|20', '1|10', 0, '0');
 
 CREATE TABLE DB_PLATFORM_ITEMS (
 	Id INTEGER PRIMARY KEY,
