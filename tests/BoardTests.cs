@@ -118,12 +118,7 @@ public class BoardTests
 	public void Job2_SwapWithALineRemovesScoresAndCountsAStep_WithoutALineSwapsBack()
 	{
 		StartLevel(1);
-		PaintNoMove();
-		// Row 0 becomes A A B A: moving the B right-neighbour swap makes a line of three.
-		GAME_ELEMENT_TYPE a = Type(0, 0);
-		SetType(0, 1, a);
-		SetType(0, 3, a);
-		SetType(0, 2, a == GAME_ELEMENT_TYPE.TYPE_KG ? GAME_ELEMENT_TYPE.TYPE_XHS : GAME_ELEMENT_TYPE.TYPE_KG);
+		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_KG);
 		GameObject moved = Board.MyElement[5, 5];
 		Swap(5, 5, 5, 6);
 		Settle();
@@ -142,11 +137,7 @@ public class BoardTests
 	public void Job2_ADragSwapsAndTheHintComesAfterIdling()
 	{
 		StartLevel(1);
-		PaintNoMove();
-		GAME_ELEMENT_TYPE a = Type(0, 0);
-		SetType(0, 1, a);
-		SetType(0, 3, a);
-		SetType(0, 2, a == GAME_ELEMENT_TYPE.TYPE_KG ? GAME_ELEMENT_TYPE.TYPE_XHS : GAME_ELEMENT_TYPE.TYPE_KG);
+		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_KG);
 		Assert.True(Board.IsRemove());
 		Player.Run(Logic.RemindSpaceTime + 0.5f);
 		Assert.Equal("laugh", Board.GetMyElement(Board.RemindIndex[0, 0], Board.RemindIndex[0, 1]).CurAnimName);
