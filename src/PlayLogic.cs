@@ -850,26 +850,7 @@ public class PlayLogic : MonoBehaviour
 							GameBoss.GetInstance().DropOverBoss();
 						}
 
-						// Win/lose is checked only in timed-out-free mode (not isSpeedType) and
-						// only once Idle is reached. A positive IsOver turns leftover moves into
-						// the bonus, and a negative one opens the fail panel.
-						if( !GameControl.GetInstance().isSpeedType && LState == LogicState.Idle && GameControl.GetInstance().IsOver() != 0 )
-						{
-							if( GameControl.GetInstance().IsOver() > 0 )
-							{
-								Debug.Log( "你赢了" );
-
-								isOverPrize = true;
-								
-								BeginOverPrize();
-							}
-							else
-							{
-								Debug.Log( "你输了" );
-								
-								GameControl.GetInstance().EndPanelOpen( false );
-							}
-						}
+						CheckOver();
 					}
 				}
 			}
@@ -2684,7 +2665,8 @@ public class PlayLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// If the count ends while in NDAnim, the parked state is restored. If it ends during removal,
+	/// If the count ends while in NDAnim, the parked state is restored; back at Idle, the win/lose
+	/// check runs as a settle without a fade runs it. If it ends during removal,
 	/// RemoveUpdate is released instead.
 	/// </summary>
 	public void SendNDAnimMessage()
@@ -2702,11 +2684,40 @@ public class PlayLogic : MonoBehaviour
 				if( NLState == LogicState.Idle )
 				{
 					Remind();
+
+					CheckOver();
 				}
 			}
 			else
 			{
 				isRemoveNDAnim = false;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Win/lose is checked only in timed-out-free mode (not isSpeedType), outside the leftover-move
+	/// bonus and only once Idle is reached: when a settle starts no ND fade, or when the fades it
+	/// started end. A positive IsOver turns leftover moves into the bonus, and a negative one opens
+	/// the fail panel.
+	/// </summary>
+	void CheckOver()
+	{
+		if( !isOverPrize && !GameControl.GetInstance().isSpeedType && LState == LogicState.Idle && GameControl.GetInstance().IsOver() != 0 )
+		{
+			if( GameControl.GetInstance().IsOver() > 0 )
+			{
+				Debug.Log( "你赢了" );
+
+				isOverPrize = true;
+				
+				BeginOverPrize();
+			}
+			else
+			{
+				Debug.Log( "你输了" );
+				
+				GameControl.GetInstance().EndPanelOpen( false );
 			}
 		}
 	}

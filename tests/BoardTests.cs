@@ -14,12 +14,18 @@ public class BoardTests
 	/// Opens the Game scene at a level the way the main menu leaves things: levels, items and bag
 	/// loaded, the chosen level saved, the menu's LevelManage left behind.
 	/// </summary>
-	internal static void StartLevel(int level, bool speed = false, bool wait = true, params int[] bag)
+	internal static void StartLevel(int level, bool speed = false, bool wait = true, string randomND = null, params int[] bag)
 	{
 		TestHost.Reset(true);
 		string db = Application.persistentDataPath + "/PLATFORM_GAME.db";
 		File.Copy(Path.Combine(AppContext.BaseDirectory, "Assets/StreamingAssets/PLATFORM_GAME.db"), db);
 		ClassTools.dataPath = "URI=file:" + db;
+		if (randomND != null)
+		{
+			DbAccess save = new DbAccess(ClassTools.dataPath);
+			save.UpdateInto("DB_ITEM_REWARD", new[] { "RandomND" }, new[] { randomND }, "MissionId", level.ToString());
+			save.CloseSqlConnection();
+		}
 		new ClassTools().IsFirstLogin();
 		foreach (int id in bag) ClassTools.UpdateBagProp(id.ToString(), "2");
 		GameData.lList = ClassTools.InitLevelData();
@@ -276,6 +282,23 @@ public class BoardTests
 		Assert.Equal(eGameState.Game, Control.GameState);
 		Assert.Equal(5, Control.GetResidueStep());
 		Assert.DoesNotContain(ClassTools.GetBagDetail(), b => b.PropId == 17);
+	}
+
+	[Fact]
+	public void Job4_ALastStepWhoseSettleStartsAnNdFadeStillOpensMoveOver()
+	{
+		// Every plain piece turns ND, the three dropped in at the last settle too.
+		StartLevel(1, randomND: "0|100#1|100#2|100#3|100#4|100#5|100");
+		Control.SetResidueStep(1);
+		PaintLineMove(GAME_ELEMENT_TYPE.TYPE_TY);
+		// A second move, in columns that do not drop, so no shuffle follows the fade.
+		foreach (int j in new[] { 4, 5, 7 }) SetType(7, j, GAME_ELEMENT_TYPE.TYPE_KG);
+		SetType(7, 6, GAME_ELEMENT_TYPE.TYPE_XHS);
+		Swap(0, 2, 0, 3);
+		Settle();
+		Player.Run(2);
+		Assert.Equal(eGameState.End, Control.GameState);
+		Assert.Equal(1f, Control.MoveOverPanel.transform.localScale.x);
 	}
 
 	static SPECIAL_TYPE SpecialAt(int x, int y)
