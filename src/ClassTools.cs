@@ -255,8 +255,8 @@ using System.Text;
 
                 pInfo.BossID = reader.GetInt32(reader.GetOrdinal("BossID"));
 
-                // RandomScale is stored as text and parsed with the current culture.
-                pInfo.RandomScale = float.Parse(reader.GetString(reader.GetOrdinal("RandomScale")));
+                // RandomScale is stored as text with a dot, whatever the device's culture.
+                pInfo.RandomScale = float.Parse(reader.GetString(reader.GetOrdinal("RandomScale")), System.Globalization.CultureInfo.InvariantCulture);
 
                 pList.Add(pInfo);
             }
@@ -287,6 +287,7 @@ using System.Text;
                 pList.Add(pInfo);
             }
         }
+        DB.CloseSqlConnection();
         return pList;
     }
 
@@ -304,6 +305,7 @@ using System.Text;
         using (DB.ExecuteQuery(SQLquery))
         {
         }
+        DB.CloseSqlConnection();
     }
 
 	/// <summary>
@@ -537,6 +539,7 @@ using System.Text;
         {
             star = GameData.lList[levelnum - 1].Star_Level;
         }
+        GameData.lList[levelnum - 1].Star_Level = star;
         ClassTools.UpdateLevel(levelnum, star,score);
         levelnum--;
         GameData._LevelNum = ClassTools.QueryLevels();
@@ -635,9 +638,9 @@ using System.Text;
             if (reader.GetValue(0).ToString() == "0")
             {
                 DB.InsertInto("DB_PLAYFORM_PERSONDETAIL", new string[] { "Power", "Pea", "Gold", "Star" }, new string[] { "5", "0", "0", "0" });
-                DB.CloseSqlConnection();
             }
         }
+        DB.CloseSqlConnection();
     }
     /// <summary>
     /// 讲资源包中的db文件拷贝到persistentDataPath;
@@ -652,7 +655,8 @@ using System.Text;
         string resPath = Application.streamingAssetsPath + "/" + dbName + ".db";
         string url = string.Empty;
 
-        url = resPath;
+        // WWW needs a scheme; Android's path already has one (jar:file://), others are plain paths.
+        url = resPath.Contains("://") ? resPath : "file://" + resPath;
         // Mono.Data.Sqlite connection string form, used by every DbAccess call.
         dataPath = "URI=file:" + targetPath;
         if (!File.Exists(targetPath))

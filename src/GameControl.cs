@@ -259,7 +259,7 @@ public class GameControl : MonoBehaviour
             BossPower = new float[nnmmAr.Length];
             for (int i = 0; i < BossPower.Length; i++)
             {
-                BossPower[i] = float.Parse(GameData.lList[LevelIndex - 1].Power[i]);
+                BossPower[i] = float.Parse(GameData.lList[LevelIndex - 1].Power[i], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         else

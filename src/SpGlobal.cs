@@ -112,7 +112,7 @@ public class SpGlobal : MonoBehaviour
 	
 	/// <summary>
 	/// Any code in the JSON replies becomes the HTTP command. It throws if the JSON lacks the code
-	/// or message keys, or if code is not an integer.
+	/// or message keys, or if code is not an integer; data may be left out.
 	/// </summary>
 	private void OnSucessDelegate (UnityEngine.Object sender, string JsonData)
 	{
@@ -125,7 +125,7 @@ public class SpGlobal : MonoBehaviour
 		Dictionary<string, object> dicJson = (Dictionary<string, object>)SpJson.Deserialize (JsonData.Trim ());
 		Debug.Log ("code： " + dicJson ["code"]);
 		Debug.Log ("message： " + dicJson ["message"]);
-		Debug.Log ("data： " + dicJson ["data"]);
+		Debug.Log ("data： " + (dicJson.ContainsKey ("data") ? dicJson ["data"] : null));
 		SpHttpMessage message = new SpHttpMessage ();
 		message.Command = int.Parse (dicJson ["code"].ToString ());
 		message.SubCommand = dicJson ["message"].ToString ();

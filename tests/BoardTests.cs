@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -492,7 +493,18 @@ public class BoardTests
 	[Fact]
 	public void Job8_SpeedModeRunsSixtySecondsWithSuperModeAndEndsThroughTheWinPanel()
 	{
-		StartLevel(1, speed: true, wait: false);
+		// The level data is read the same on a device whose culture writes 0,1.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			StartLevel(1, speed: true, wait: false);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(0.1f, GameData.lList[0].RandomScale);
 		int power = GameData._Power;
 		Player.Frame();
 		Assert.Equal(eGameState.Game, Control.GameState);

@@ -207,6 +207,22 @@ public class FrameworkJobsTests
 	}
 
 	[Fact]
+	public void HttpReplyWithoutDataStillReachesItsHandler()
+	{
+		StartFramework();
+		List<string> seen = new List<string>();
+		SpHttpProtocolMgr.Register(new FrameworkTests.Handler { Commands = new[] { 9301 }, Seen = seen, Name = "reply" });
+		string reply = Path.Combine(Directory.CreateTempSubdirectory("reply").FullName, "reply.json");
+		File.WriteAllText(reply, "{\"code\":9301,\"message\":\"ok\"}");
+		using (Web web = new Web(reply))
+		{
+			SpGlobal.m_Inst.m_Http.HttpPost(web.Url, new WWWParams("farm_id", "1"));
+			Until(() => seen.Count > 0);
+		}
+		Assert.Equal(new[] { "reply:9301" }, seen);
+	}
+
+	[Fact]
 	public void BundleManagerLoadsFromResourcesFileAndHttp()
 	{
 		SpBundleMgr bundles = StartFramework().m_bundleMgr;

@@ -4,7 +4,7 @@ using Xunit;
 
 public class FrameworkTests
 {
-	class Handler : SpIHttpProtocol, SpINetProtocol
+	internal class Handler : SpIHttpProtocol, SpINetProtocol
 	{
 		public int[] Commands;
 		public List<string> Seen;

@@ -71,7 +71,8 @@ public class MainUITests
 	[Fact]
 	public void Job2_LevelMapShowsStarsAndOpensTheStartPanel()
 	{
-		Menu(() => { ClassTools.PassLevel(3, 2, 1700); ClassTools.PassLevel(5, 3, 3000); GameData.lList = ClassTools.InitLevelData(); });
+		// A replay of level 5 for one star keeps its three.
+		Menu(() => { ClassTools.PassLevel(3, 2, 1700); ClassTools.PassLevel(5, 3, 3000); ClassTools.PassLevel(5, 1, 500); GameData.lList = ClassTools.InitLevelData(); });
 		UISprite[] three = Player.Find("3").GetComponentsInChildren<UISprite>();
 		Assert.Equal("main_level_pass|main_passlevel_2|True", three[0].spriteName + "|" + three[1].spriteName + "|" + three[1].enabled);
 		UISprite[] boss = Player.Find("5").GetComponentsInChildren<UISprite>();
