@@ -102,6 +102,11 @@ namespace UnityEngine
         {
             Player.CancelInvoke(this, methodName);
         }
+
+        public bool IsInvoking(string methodName)
+        {
+            return Player.IsInvoking(this, methodName);
+        }
     }
 
     // The end of a clip, as a prefab's Animator gives it (the clips themselves are missing art):

@@ -477,6 +477,11 @@ namespace UnityEngine
             invokes.RemoveAll(inv => inv.cancelled);
         }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        {
+            return invokes.Exists(inv => !inv.cancelled && inv.owner == owner && inv.method == method);
+        }
+
         private static void RunInvokes()
         {
             foreach (Invocation inv in new List<Invocation>(invokes))
