@@ -514,14 +514,14 @@ public class Element : MonoBehaviour {
         if (isNeedRemove) {
             CurWaitTime += Time.deltaTime;
             if (CurWaitTime >= NeedWaitTime) {
-                // Scale shrinks toward 80% of the width-based size at 0.2 per second. Both x and y
-                // use EWidth, and the z target is recomputed from the current z every frame.
-                transform.localScale = Vector3.MoveTowards(transform.localScale, new Vector3(EWidth / GlobalData.ElementDefaultW * 0.8f, EWidth / GlobalData.ElementDefaultH * 0.8f, transform.localScale.z * 0.8f), 0.2f * Time.deltaTime);
+                // Scale shrinks toward 80% of the element's size at 0.2 per second. The z target is
+                // recomputed from the current z every frame.
+                transform.localScale = Vector3.MoveTowards(transform.localScale, new Vector3(EWidth / GlobalData.ElementDefaultW * 0.8f, EHight / GlobalData.ElementDefaultH * 0.8f, transform.localScale.z * 0.8f), 0.2f * Time.deltaTime);
                 //朝目标位置移动
                 NeedTargetPos = Vector3.MoveTowards(NeedTargetPos, new Vector3(OPos.x, OPos.y, OPos.z), UpSpeed * arcPosMulriple * Time.deltaTime);
                 //如果与目标比例相近则设置为目标比例
-                if (Vector3.Distance(transform.localScale, new Vector3(EWidth / GlobalData.ElementDefaultW * 0.8f, EWidth / GlobalData.ElementDefaultH * 0.8f, transform.localScale.z * 0.8f)) < 1) {
-                    transform.localScale = new Vector3(EWidth / GlobalData.ElementDefaultW * 0.8f, EWidth / GlobalData.ElementDefaultH * 0.8f, transform.localScale.z * 0.8f);
+                if (Vector3.Distance(transform.localScale, new Vector3(EWidth / GlobalData.ElementDefaultW * 0.8f, EHight / GlobalData.ElementDefaultH * 0.8f, transform.localScale.z * 0.8f)) < 1) {
+                    transform.localScale = new Vector3(EWidth / GlobalData.ElementDefaultW * 0.8f, EHight / GlobalData.ElementDefaultH * 0.8f, transform.localScale.z * 0.8f);
                 }
                 //如果与目标位置相近则设置为目标位置
                 if (Vector3.Distance(NeedTargetPos, new Vector3(OPos.x, OPos.y, OPos.z)) < 1) {

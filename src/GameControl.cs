@@ -377,8 +377,8 @@ public class GameControl : MonoBehaviour
         // 80, which gives x positions -80, 0 and 80 around StarNeedF.
         int length = (NeedDiaplay.Length - 1) * StarNeedSpace / 2;
 
-        // These start-panel icons are never cleared, so each GameInit adds another row under
-        // StarNeedF.
+        // The start-panel icons of the previous run go first, so a restart shows one row.
+        ClassTools.InitUIGrid(StarNeedF);
         for (int i = 0; i < NeedDiaplay.Length; i++)
         {
 
@@ -960,10 +960,12 @@ public class GameControl : MonoBehaviour
             case eGameState.Start:
             case eGameState.GameStop:
             case eGameState.End:
-                // Entering a non-playing state hides the special-effect objects right away and
-                // cancels any pending re-show.
-                CancelInvoke("HideOrShowSpecial");
-                HideOrShowSpecial();
+                // Entering a non-playing state hides the special-effect objects right away, unless
+                // a re-show is still pending: they are hidden yet, so cancelling it is enough.
+                if (IsInvoking("HideOrShowSpecial"))
+                    CancelInvoke("HideOrShowSpecial");
+                else
+                    HideOrShowSpecial();
                 break;
             case eGameState.Game:
                 // Resuming re-shows them after 0.6 s, which leaves time for the panels to tween
@@ -1061,7 +1063,8 @@ public class GameControl : MonoBehaviour
     // 消除数*100积分 + 连击数*消除数*50积分
     public void AddIntegral(GAME_ELEMENT_TYPE ele, int mul)
     {
-        // Variant pieces are counted as TYPE_JDTwo, so they score against that goal.
+        // Variant pieces are counted as their family's last stage (TYPE_JDTwo, TYPE_YDThree), so
+        // they score against that goal.
         switch (ele)
         {
             case GAME_ELEMENT_TYPE.TYPE_JDOne:
@@ -1071,7 +1074,7 @@ public class GameControl : MonoBehaviour
             case GAME_ELEMENT_TYPE.TYPE_YDOne:
             case GAME_ELEMENT_TYPE.TYPE_YDTwo:
             case GAME_ELEMENT_TYPE.TYPE_YD:
-                ele = GAME_ELEMENT_TYPE.TYPE_JDTwo;
+                ele = GAME_ELEMENT_TYPE.TYPE_YDThree;
                 break;
         }
 

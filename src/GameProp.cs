@@ -327,9 +327,9 @@ public class GameProp : MonoBehaviour
     /// <param name="id">按钮id</param>
     public void PropButtonClick(int id)
     {
-        // Clicks are ignored unless the board is idle, so an item cannot start during a cascade or
-        // another item.
-        if (AllowUseProp == null||id>=AllowUseProp.Length||PlayLogic.GetInstance().LState!=PlayLogic.LogicState.Idle)
+        // Clicks are ignored on a locked slot and unless the board is idle, so an item cannot start
+        // during a cascade or another item.
+        if (AllowUseProp == null||id>=AllowUseProp.Length||AllowUseProp[id]==0||PlayLogic.GetInstance().LState!=PlayLogic.LogicState.Idle)
         {
             return;
         }

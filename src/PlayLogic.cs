@@ -1816,6 +1816,7 @@ public class PlayLogic : MonoBehaviour
 							if( CurrentRemove[i].GetComponent<Element>().DropIndex > TemDropIndex  )
 							{
 								tempIndex = i;
+								TemDropIndex = CurrentRemove[i].GetComponent<Element>().DropIndex;
 							}
 						}
 					}
@@ -1918,6 +1919,7 @@ public class PlayLogic : MonoBehaviour
 							if( CurrentRemove[i].GetComponent<Element>().DropIndex > TemDropIndex  )
 							{
 								tempIndex = i;
+								TemDropIndex = CurrentRemove[i].GetComponent<Element>().DropIndex;
 							}
 						}
 					}
@@ -2248,7 +2250,7 @@ public class PlayLogic : MonoBehaviour
 		else
 		{
 			
-			if( SpecialStateArray[0] == null )
+			if( (GameObject)SpecialStateArray[0] == null )
 			{
 				SpecialStateArray.RemoveAt( 0 );
 				DelayedSpecial( 0.2f );

@@ -42,22 +42,19 @@ public class SpecialState : MonoBehaviour
                                     GameObject ef = Map.GetInstance().CreateEffect(EffectEnum.FourAndFive, EX, EY);
                                     ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 0, 0, i, j);
 									changeNum++;
+                                    //加入特殊列队
+                                    // The special of a cell this clears is queued, not fired here,
+                                    // so it runs after this one.
+                                    if (Map.GetInstance().MySpecialState[i, j] != null)
+                                    {
+                                        PlayLogic.GetInstance().PrioritySpecialStateArray.Enqueue(Map.GetInstance().MySpecialState[i, j]);
+                                    }
                                 }
                             }
                             if (i == EX && j == EY)//是自身则自己消除
                             {
                                 if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND)
                                     Map.GetInstance().MyElement[i, j].GetComponent<Element>().RemoveSelf(true, 0);
-                            }
-                            //加入特殊列队 
-                            if (!(i == EX && j == EY))
-                            {
-                                // Chained specials are queued, not fired here, so they run after
-                                // this one.
-                                if (Map.GetInstance().MySpecialState[i, j] != null)
-                                {
-                                    PlayLogic.GetInstance().PrioritySpecialStateArray.Enqueue(Map.GetInstance().MySpecialState[i, j]);
-                                }
                             }
                         }
                     }

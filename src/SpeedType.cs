@@ -140,9 +140,7 @@ public class SpeedType : MonoBehaviour
                     SuperModelPlan.gameObject.SetActive(false);
                     SuperModelPlan.value = 0;
                     CurSuperTimeLabel.gameObject.SetActive(true);
-                    // The label is set from the old CurSuperTime before it is reset to
-                    // SuperTimeUp.
-                    CurSuperTimeLabel.text = ((int)CurSuperTime).ToString();
+                    CurSuperTimeLabel.text = ((int)SuperTimeUp).ToString();
                     CurSuperTime = SuperTimeUp;
                     SuperTimeBar.gameObject.SetActive(true);
                     SuperTimeBar.value = 1;

@@ -369,14 +369,14 @@ public class Teaching : MonoBehaviour
                 Debug.Log("kong"+CurTeachIndex);
             }
             // PosInArray returns -1 for cells not in DisPos. Listed cells are unshaded and every
-            // other element is shaded.
+            // other element is shaded; a listed cell without an element is left alone.
             if (TeachData[CurTeachIndex].DisPos != null)
             {
                 for (int i = 0; i < Map.GetInstance().MyElement.GetLength(0); i++)
                 {
                     for (int j = 0; j < Map.GetInstance().MyElement.GetLength(1); j++)
                     {
-                        if (Map.GetInstance().PosInArray(TeachData[CurTeachIndex].DisPos, i, j) != -1)
+                        if (Map.GetInstance().PosInArray(TeachData[CurTeachIndex].DisPos, i, j) != -1 && Map.GetInstance().MyElement[i, j] != null)
                         {
                             Map.GetInstance().MyElement[i, j].GetComponent<Element>().SetShade(false);
                         }

@@ -398,7 +398,12 @@ public class BoardTests
 		GAME_ELEMENT_TYPE c = Type(4, 4);
 		System.Collections.Generic.List<GameObject> same = new System.Collections.Generic.List<GameObject>();
 		foreach (GameObject go in Board.MyElement) if (go.GetComponent<Element>().EIndex == c) same.Add(go);
+		// A special on a piece of another colour is not hit, so it does not go off.
+		int x = 0;
+		while (Type(x, 0) == c) x++;
+		Board.CreateSpecialState(SPECIAL_TYPE.ONE, x, 0, true);
 		Fire(SPECIAL_TYPE.FIVE, 4, 4);
+		Assert.DoesNotContain(Board.MySpecialState[x, 0], Logic.PrioritySpecialStateArray.Cast<object>());
 		Settle();
 		foreach (GameObject go in same) Assert.DoesNotContain(go, Board.MyElement.Cast<GameObject>());
 
@@ -472,7 +477,11 @@ public class BoardTests
 		Assert.Equal(0, t.CurTeachIndex);
 		Assert.Contains("收集", t.TWarnLabel.text);
 		Assert.True(t.TWarnButton.gameObject.activeSelf);
+		// A shown cell without a piece when the step starts is passed over.
+		GameObject away = Board.MyElement[3, 1];
+		Board.MyElement[3, 1] = null;
 		Player.Click(t.TWarnButton.gameObject);
+		Board.MyElement[3, 1] = away;
 		Assert.Equal(1, t.CurTeachIndex);
 		Assert.NotEqual(800f, t.Arrow.transform.localPosition.x);
 		Assert.False(Board.GetMyElement(3, 4).Shade.gameObject.activeSelf);
@@ -556,6 +565,7 @@ public class BoardTests
 		Assert.Equal(eGameState.Game, Control.GameState);
 		Assert.Equal(20, Control.GetResidueStep());
 		Assert.Equal(0, Control.Integra);
+		Assert.Equal(2, Control.StarNeedF.transform.childCount);
 
 		Player.Click(GameObject.Find("Stop_btn"));
 		Player.Click(GameObject.Find("Exit_btn"));
