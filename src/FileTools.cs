@@ -68,7 +68,7 @@ public class FileTools : MonoBehaviour
 
     /// <summary>
     /// OnGUI can run several times per frame and rereads the file each time. Every line gets a
-    /// button in the same rectangle, so they overlap.
+    /// button, one under the other.
     /// </summary>
     void OnGUI()
     {
@@ -76,7 +76,7 @@ public class FileTools : MonoBehaviour
         for (int z = 0; z < a.Length; z++)
         {
             Debug.Log(a[z]);
-            if (GUI.Button(new Rect(20, 70, 80, 20), a[z]))
+            if (GUI.Button(new Rect(20, 70 + z * 20, 80, 20), a[z]))
             {
             }
         }

@@ -64,9 +64,9 @@ public class GameMusic : MonoBehaviour
             return;
         }
 
-        // The clip is reloaded only when the type changes; the same type reuses the cached clip
-        // and restarts it.
-        if (t != CurMBG)
+        // The clip is reloaded only when the type changes or none is loaded yet; the same type
+        // reuses the cached clip and restarts it.
+        if (t != CurMBG || MBG == null)
         {
             MBG = Resources.Load(GlobalData.MBG + t.ToString()) as AudioClip;
         }

@@ -302,10 +302,10 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                 _SignInReward.Id = Reward["propId"].ToString();
                 _SignInReward.num = Reward["number"].ToString();
                 _SignInReward.type = Reward["resource_type"].ToString();
-                sList.Add(_SignInReward);
+                // A cell shows and a sign-in grants one reward, so sList keeps each day's first.
+                if (k == 0) sList.Add(_SignInReward);
             }
-            // Cell i shows the icon and count of sList[i]. sList is flat across all reward groups,
-            // and cell i takes entry i of that flat list.
+            // Cell i shows the icon and count of sList[i], day i's reward.
             GameObject.Find("Sign_In").transform.GetChild(i).transform.FindChild("Prop_Icon").GetComponent<UISprite>().spriteName = sList[i].Id;
             GameObject.Find("Sign_In").transform.GetChild(i).FindChild("Prop_Count").GetComponent<UILabel>().text = "x" + sList[i].num;
         }
@@ -431,9 +431,8 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
         {
             for (int i = 0; i < 2; i++)
             {
-                // Each pass fills the labels with starList[0]. UpdataStarReward writes into
-                // the last child of StarReward_Items.
-                UpdataStarReward(starList[0].id, starList[0].num, _starnum);
+                // Each pass adds an item, then fills it with starList[i]: UpdataStarReward writes
+                // into the last child of StarReward_Items.
                 if (i == 0)
                 {
                     GameObject Star_1 = NGUITools.AddChild(GameObject.Find("StarReward_Items"), _StarReward_Item);
@@ -446,13 +445,13 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                     Star_2.transform.localPosition = new Vector3(101.25f, -42, 0);
                     Star_2.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
                 }
+                UpdataStarReward(starList[i].id, starList[i].num, _starnum);
             }
         }
         else if (_RewardList.Count == 3)
         {
             for (int i = 0; i < 3; i++)
             {
-                UpdataStarReward(starList[0].id, starList[0].num, _starnum);
                 if (i == 0)
                 {
                     GameObject Star_1 = NGUITools.AddChild(GameObject.Find("StarReward_Items"), _StarReward_Item);
@@ -471,13 +470,13 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                     Star_3.transform.localPosition = new Vector3(96.25f, -92, 0);
                     Star_3.transform.localScale = new Vector3(0.55f, 0.55f, 0.55f);
                 }
+                UpdataStarReward(starList[i].id, starList[i].num, _starnum);
             }
         }
         else if (_RewardList.Count == 4)
         {
             for (int i = 0; i < 4; i++)
             {
-                UpdataStarReward(starList[0].id, starList[0].num, _starnum);
                 if (i == 0)
                 {
                     GameObject Star_1 = NGUITools.AddChild(GameObject.Find("StarReward_Items"), (GameObject)Resources.Load("StarReward_Item"));
@@ -502,6 +501,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                     Star_4.transform.localPosition = new Vector3(96.25f, -92, 0);
                     Star_4.transform.localScale = new Vector3(0.55f, 0.55f, 0.55f);
                 }
+                UpdataStarReward(starList[i].id, starList[i].num, _starnum);
             }
         }
 
@@ -732,8 +732,9 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
             case CommandConst.GetStarRewardsSuccess:
                 {
 
-                    // Only the first entry of starList is added to the bag here.
-                    ClassTools.UpdateBagProp(starList[0].id, starList[0].num);
+                    // Every entry of starList is added to the bag.
+                    for (int i = 0; i < starList.Count; i++)
+                        ClassTools.UpdateBagProp(starList[i].id, starList[i].num);
                     ClassTools.mInstance.FontDiaLog("领取星星奖励成功...");
 
                 }

@@ -297,7 +297,8 @@ public class UIGridView : MonoBehaviour {
             }
             else
             {
-                continue;
+                GameObject.Find("Bag_Use").transform.FindChild("Background").GetComponent<UISprite>().enabled = false;
+                UIEventListener.Get(GameObject.Find("Bag_Use")).onClick = null;
             }
         }
         Notice.GetComponentsInChildren<UISprite>()[1].transform.GetChild(0).GetComponent<UILabel>().text = pList[0].PropInfo;

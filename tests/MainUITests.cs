@@ -58,6 +58,20 @@ public class MainUITests
 		Assert.DoesNotContain("Error:", TestHost.TakeLog());
 	}
 
+	/// <summary>
+	/// A server reply whose data the stand-in does not send, handed on as SpGlobal does.
+	/// </summary>
+	static void Reply(int command, string data)
+	{
+		SpHttpProtocolMgr.Process(new SpHttpMessage { Command = command, JsonData = SpJson.Deserialize("{\"data\":" + data + "}") });
+		Player.Frame();
+	}
+
+	static string Reward(int id, int number)
+	{
+		return "{\"propId\":" + id + ",\"number\":" + number + ",\"resource_type\":2}";
+	}
+
 	[Fact]
 	public void Job1_StatsComeFromThePlayerRow()
 	{
@@ -202,6 +216,10 @@ public class MainUITests
 		Run("click Bag_Notice");
 		Assert.False(TestHost.Find<UISprite>("Bag_Notice").enabled || TestHost.Find<UILabel>("Info_Label").enabled || TestHost.Find<UISprite>("Bag_Use/Background").enabled);
 		Assert.Equal("BGPropOrTag1", Child("Bag_Items", 0).GetChild(0).GetComponent<UISprite>().spriteName);
+		// An item that is not used from the bag leaves the button off.
+		Run("click Bag_Items/Bag_Item(Clone)/Icon", "click Bag_Use");
+		Assert.False(TestHost.Find<UISprite>("Bag_Use/Background").enabled);
+		Assert.Equal(2, Bag(13));
 		Run("click Bag_Close");
 		Assert.False(Open("Bag_Panel"));
 		NoErrors();
@@ -273,6 +291,13 @@ public class MainUITests
 			Assert.True(days.GetChild(1).FindChild("ForHide").GetComponent<UISprite>().enabled);
 			Assert.Equal(1, Bag(13));
 			Assert.Equal("10", Text("Power_State/Label"));
+
+			// Days of two rewards: a cell shows its own day's first, and signing grants it.
+			Reply(CommandConst.SignIn, "{\"sign_list\":[{\"sign_id\":1}],\"rewards_list\":[{\"reward_type\":[" + Reward(14, 1) + "," + Reward(17, 1)
+				+ "]},{\"reward_type\":[" + Reward(16, 2) + "," + Reward(18, 1) + "]}]}");
+			Assert.Equal("16|x2", days.GetChild(1).FindChild("Prop_Icon").GetComponent<UISprite>().spriteName + "|" + days.GetChild(1).FindChild("Prop_Count").GetComponent<UILabel>().text);
+			Reply(CommandConst.GetSignIn, "{}");
+			Assert.Equal("2|0", Bag(16) + "|" + Bag(17));
 			NoErrors();
 		}
 	}
@@ -292,6 +317,14 @@ public class MainUITests
 			Assert.Equal(1, Bag(13));
 			Run("click StarReward_btn", "wait 0.2");
 			Assert.Equal("9|14|x2|洗牌|7", Text("Num_Lable") + "|" + Sprite("StarReward_Icon") + "|" + Text("StarReward_Item_Num") + "|" + Text("StarReward_Item_Name") + "|" + Sprite("Get_Reward"));
+
+			// A tier of two rewards shows each in its own item, and receiving it gives both.
+			Reply(CommandConst.GetStarRewards, "{\"star_num\":3,\"reward_id\":2,\"rewards\":[" + Reward(16, 1) + "," + Reward(18, 2) + "]}");
+			Transform items = Player.Find("StarReward_Items").transform;
+			Assert.Equal(2, items.childCount);
+			Assert.Equal("18|x2", items.GetChild(1).FindChild("StarReward_Icon").GetComponent<UISprite>().spriteName + "|" + items.GetChild(1).FindChild("StarReward_Item_Num").GetComponent<UILabel>().text);
+			Reply(CommandConst.GetStarRewardsSuccess, "{}");
+			Assert.Equal("1|2", Bag(16) + "|" + Bag(18));
 			NoErrors();
 		}
 	}

@@ -143,10 +143,14 @@ public class StartTests
 	[Fact]
 	public void MusicAndSoundTogglesSwitchAndAreKept()
 	{
-		TestHost.Start("Start");
+		TestHost.Reset(true);
+		Player.LoadScene("Start");
+		// The scene may set CurMBG to the first track asked for; that track still loads.
+		GameMusic.GetInstance().CurMBG = MUSIC_BGM_TYPE.Menu;
 		TestHost.Run("wait 0.1");
 		AudioSource bgm = GameMusic.GetInstance().MBGPlay;
 		Assert.True(bgm.isPlaying);
+		Assert.Equal("Menu", bgm.clip?.name);
 
 		TestHost.Run("click Music_Toggle", "click Sound_Toggle");
 		Assert.False(bgm.isPlaying);
