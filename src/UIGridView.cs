@@ -221,6 +221,9 @@ public class UIGridView : MonoBehaviour {
 	//商店点击事件
 	public void BagOnClick(GameObject go)
     {
+        // A cell past the bag's items is empty: there is nothing to show or use.
+        if ((int)UIEventListener.Get(go).parameter >= GameData.bList.Count)
+            return;
         BagState(go);
 		GameMusic.GetInstance ().PlaySound ("Button");
 		GameObject Notice=GameObject.Find ("Bag_Notice");

@@ -203,6 +203,8 @@ public class MainUITests
 		Assert.Equal(24, cell.parent.childCount);
 		Assert.Equal("13|2", cell.GetChild(1).GetComponent<UISprite>().spriteName + "|" + cell.GetChild(2).GetComponent<UILabel>().text);
 		Assert.False(Child("Bag_Items", 2).GetChild(1).GetComponent<UISprite>().enabled);
+		Run("click Bag_Items/Bag_Item(Clone)#3/Icon");
+		Assert.False(TestHost.Find<UISprite>("Bag_Notice").enabled);
 
 		Run("click Bag_Items/Bag_Item(Clone)/Icon");
 		Assert.Equal("恢复5点体力|大爱心", Text("Info_Label") + "|" + Text("Bag_Notice/Notice_Bg/Name_Label"));
