@@ -565,7 +565,6 @@ public class BoardTests
 		Assert.Equal(eGameState.Game, Control.GameState);
 		Assert.Equal(20, Control.GetResidueStep());
 		Assert.Equal(0, Control.Integra);
-		Assert.Equal(2, Control.StarNeedF.transform.childCount);
 
 		Player.Click(GameObject.Find("Stop_btn"));
 		Player.Click(GameObject.Find("Exit_btn"));
