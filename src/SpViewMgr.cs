@@ -36,7 +36,7 @@ public class SpViewMgr : MonoBehaviour
 	/// <param name="IsRelease"></param>
 	public void Close(int id, bool IsRelease)
 	{
-		SpIVIew view = GetProtocol(id);
+		SpIVIew view = GetView(id);
 		if(view == null)
 		{
 			return;
@@ -68,7 +68,7 @@ public class SpViewMgr : MonoBehaviour
 	/// <returns></returns>
 	public IEnumerator ShowView<T>(string url,string name,int id,object obj)where T : Component
 	{
-		SpIVIew iView = GetProtocol(id);
+		SpIVIew iView = GetView(id);
 		if(iView==null)
 		{
 			Action<UnityEngine.Object> handler=(asset)=>
@@ -93,7 +93,7 @@ public class SpViewMgr : MonoBehaviour
 
 	private IEnumerator Show(int id, object data)
 	{
-		SpIVIew view = GetProtocol(id);
+		SpIVIew view = GetView(id);
 		SpViewBase viewBase=view as SpViewBase;
 		GameObject viewObj = viewBase.gameObject;
 		bool state = viewObj.activeSelf;
@@ -107,7 +107,7 @@ public class SpViewMgr : MonoBehaviour
 		view.Update(data);
 	}
 
-	private SpIVIew GetProtocol(int ViewId)
+	private SpIVIew GetView(int ViewId)
 	{
 		if( m_Views.ContainsKey(ViewId) )
 		{
