@@ -129,8 +129,8 @@ public static class SpPlayer
         {
             // Entries must be dictionaries as stored by AddCheckPoint, or the cast throws.
             Dictionary<string, object> dicNode = (Dictionary<string, object>)CheckPointDict[i];
-            string tempPorpertyId = dicNode["check_point_id"].ToString();
-            if (tempPorpertyId.Equals(checkPointIdStr))
+            string tempCheckPointId = dicNode["check_point_id"].ToString();
+            if (tempCheckPointId.Equals(checkPointIdStr))
             {
                 switch (type)
                 {

@@ -9,7 +9,7 @@ public abstract class SpReaderBase : MonoBehaviour
 {
 	public abstract string FileName { get; }
 
-	public abstract void Parse(string assets);
+	public abstract void Parse(string text);
 
 	public IEnumerator Reader()
 	{

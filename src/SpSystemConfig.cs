@@ -22,18 +22,18 @@ public class SpSystemConfig : SpReaderBase
     /// Null input leaves every field unchanged. Each key read here must exist, or a
     /// KeyNotFoundException is thrown. Debug and Fps must be JSON booleans for the casts.
     /// </summary>
-    public override void Parse(string assets)
+    public override void Parse(string text)
     {
-        if (assets == null) return;
-        Dictionary<string, object> temp = (Dictionary<string, object>)SpJson.Deserialize(assets);
+        if (text == null) return;
+        Dictionary<string, object> config = (Dictionary<string, object>)SpJson.Deserialize(text);
 
-        IsDebug = (bool)temp["Debug"];
-        IsFps = (bool)temp["Fps"];
-        Remote = temp["Remote"].ToString();
-        FrameRate = int.Parse(temp["FrameRate"].ToString());
+        IsDebug = (bool)config["Debug"];
+        IsFps = (bool)config["Fps"];
+        Remote = config["Remote"].ToString();
+        FrameRate = int.Parse(config["FrameRate"].ToString());
 
-        serverData = temp["ServerConfig"] as List<object>;
-        UrlData = temp["UrlConfig"] as List<object>;
+        serverData = config["ServerConfig"] as List<object>;
+        UrlData = config["UrlConfig"] as List<object>;
 
         // The server addresses come from the settings, not from the code.
         GameData.SetServer(GeUrlConfig("GameServer"));
@@ -60,10 +60,10 @@ public class SpSystemConfig : SpReaderBase
     {
         for (int j = 0; j < UrlData.Count; j++)
         {
-            Dictionary<string, object> tempIp = (Dictionary<string, object>)UrlData[j];
-            if (tempIp["UrlName"].Equals(urlName))
+            Dictionary<string, object> tempUrl = (Dictionary<string, object>)UrlData[j];
+            if (tempUrl["UrlName"].Equals(urlName))
             {
-                return tempIp["UrlPath"].ToString();
+                return tempUrl["UrlPath"].ToString();
             }
         }
         return null;
