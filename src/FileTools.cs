@@ -15,26 +15,26 @@ public class FileTools : MonoBehaviour
     //写入初始化文件
     public static void WriteFile(string path, string filename, string txt)
     {
-        StreamWriter sr;
+        StreamWriter writer;
         FileInfo info = new FileInfo(path + "//" + filename);
         if (!info.Exists)
         {
-            sr = info.CreateText();
+            writer = info.CreateText();
         }
         else
         {
-            sr = info.AppendText();
+            writer = info.AppendText();
 
         }
-        sr.WriteLine(txt);
-        sr.Close();
-        sr.Dispose();
+        writer.WriteLine(txt);
+        writer.Close();
+        writer.Dispose();
 
-        string[] b = FileTools.LoadFile(Application.persistentDataPath, "//Level.txt");
+        string[] lines = FileTools.LoadFile(Application.persistentDataPath, "//Level.txt");
 
-        for (int i = 0; i < b.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
-            Debug.Log(b[i]);
+            Debug.Log(lines[i]);
         }
     }
 
@@ -44,9 +44,9 @@ public class FileTools : MonoBehaviour
     /// </summary>
     public static void ChangeFile(string path, string filename, int linenumber, string txt)
     {
-        string[] temp = File.ReadAllLines(path + "//" + filename);
-        temp[linenumber - 1] = txt;
-        File.WriteAllLines(path + "//" + filename, temp);
+        string[] lines = File.ReadAllLines(path + "//" + filename);
+        lines[linenumber - 1] = txt;
+        File.WriteAllLines(path + "//" + filename, lines);
     }
 
     //读取文件
@@ -72,11 +72,11 @@ public class FileTools : MonoBehaviour
     /// </summary>
     void OnGUI()
     {
-        string[] a = LoadFile(Application.persistentDataPath, "//Level.txt");
-        for (int z = 0; z < a.Length; z++)
+        string[] lines = LoadFile(Application.persistentDataPath, "//Level.txt");
+        for (int z = 0; z < lines.Length; z++)
         {
-            Debug.Log(a[z]);
-            if (GUI.Button(new Rect(20, 70 + z * 20, 80, 20), a[z]))
+            Debug.Log(lines[z]);
+            if (GUI.Button(new Rect(20, 70 + z * 20, 80, 20), lines[z]))
             {
             }
         }
