@@ -62,8 +62,7 @@ public class FileTools : MonoBehaviour
             return null;
         }
 
-        string[] data = File.ReadAllLines(path + "//" + name);
-        return data;
+        return File.ReadAllLines(path + "//" + name);
     }
 
     /// <summary>

@@ -75,8 +75,7 @@ public class SpBundleMgr : MonoBehaviour
 		switch(path_type)
 		{
 		case SP_PATH_TYPE.LOCAL:
-			Object resComponent=null;
-			resComponent=Resources.Load(url);
+			Object resComponent=Resources.Load(url);
 			// Yielding the loaded object only waits one frame; the load itself is already finished
 			// here.
 			yield return resComponent;
@@ -107,7 +106,6 @@ public class SpBundleMgr : MonoBehaviour
 				{
 					action(request.asset);
 				}
-				request=null;
 			}
 			else
 			{
@@ -120,7 +118,6 @@ public class SpBundleMgr : MonoBehaviour
 				{
 					action(assetBundle.Load(resName));
 				}
-				assetBundle=null;
 			}
 			// Runs after the callback on both paths, so the callback must take what it needs from
 			// the asset before the bundle may be unloaded.

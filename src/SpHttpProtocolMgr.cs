@@ -50,7 +50,7 @@ public static class SpHttpProtocolMgr
 			SpIHttpProtocol protocol = null;
 			for(int i = 0; i < list.Count; i++)
 			{
-				protocol = list[i] as SpIHttpProtocol;
+				protocol = list[i];
 				protocol.HttpProcess(message);
 			}
 		}

@@ -58,7 +58,7 @@ public class SpTcpProtocolMgr : MonoBehaviour
 			SpINetProtocol protocol = null;
 			for(int i = 0; i < list.Count; i++)
 			{
-				protocol = list[i] as SpINetProtocol;
+				protocol = list[i];
 				protocol.TcpProcess(message);
 			}
 		}
