@@ -364,7 +364,7 @@ public class PlayLogic : MonoBehaviour
 		{
 			// During a tutorial step with NextT == 0, only a swap between two cells listed in
 			// FixMove is allowed. Any other click just moves the selection.
-			if( Teaching.GetInstance().isTeaching && Teaching.GetInstance().TeachData[Teaching.GetInstance().CurTeachIndex].NextT == 0 )
+			if( Teaching.GetInstance().isTeaching && Teaching.GetInstance().TeachData[Teaching.GetInstance().CurTeachIndex].NextT == NEXT_TYPE.Move )
 			{
 				bool isFixMove = false;
 
@@ -1705,7 +1705,7 @@ public class PlayLogic : MonoBehaviour
 				if( Map.GetInstance().MySpecialState[CurrentRemove[i].GetComponent<Element>().EX,CurrentRemove[i].GetComponent<Element>().EY] != null )
 				{
 					if( !Map.GetInstance().IsCompoundElement( CurrentRemove[i].GetComponent<Element>().EIndex ) || 
-					   Map.GetInstance().MySpecialState[CurrentRemove[i].GetComponent<Element>().EX,CurrentRemove[i].GetComponent<Element>().EY].GetComponent<SpecialState>().index != 0 )
+					   Map.GetInstance().MySpecialState[CurrentRemove[i].GetComponent<Element>().EX,CurrentRemove[i].GetComponent<Element>().EY].GetComponent<SpecialState>().index != SPECIAL_TYPE.FIVE )
 					{
 						Map.GetInstance().MySpecialState[CurrentRemove[i].GetComponent<Element>().EX,CurrentRemove[i].GetComponent<Element>().EY].GetComponent<SpecialState>().CurElementIndex = CurrentRemove[i].GetComponent<Element>().EIndex;
 						SpecialStateArray.Add( Map.GetInstance().MySpecialState[CurrentRemove[i].GetComponent<Element>().EX,CurrentRemove[i].GetComponent<Element>().EY] );
@@ -2170,13 +2170,13 @@ public class PlayLogic : MonoBehaviour
 				
 				break;
 			}
-			else if( ((GameObject)OverSpecialStateArray[i]).GetComponent<SpecialState>().index == 0 )
+			else if( ((GameObject)OverSpecialStateArray[i]).GetComponent<SpecialState>().index == SPECIAL_TYPE.FIVE )
 			{
 				index = SPECIAL_TYPE.FIVE;
 			}
 			else if( ((GameObject)OverSpecialStateArray[i]).GetComponent<SpecialState>().index == SPECIAL_TYPE.TEN || ((GameObject)OverSpecialStateArray[i]).GetComponent<SpecialState>().index == SPECIAL_TYPE.ONE  )
 			{
-				if( index != 0 )
+				if( index != SPECIAL_TYPE.FIVE )
 				{
 					index = ((GameObject)OverSpecialStateArray[i]).GetComponent<SpecialState>().index;
 				}
@@ -2503,7 +2503,7 @@ public class PlayLogic : MonoBehaviour
 						if( Map.GetInstance().MySpecialState[i,j] == null )
 							continue;
 						
-						if( Map.GetInstance().MySpecialState[i,j].GetComponent<SpecialState>().index == 0 )
+						if( Map.GetInstance().MySpecialState[i,j].GetComponent<SpecialState>().index == SPECIAL_TYPE.FIVE )
 						{
 							index = SPECIAL_TYPE.FIVE;
 						}
