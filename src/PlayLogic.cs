@@ -453,11 +453,11 @@ public class PlayLogic : MonoBehaviour
 		Map.GetInstance().MyElement[cur.EX,cur.EY] = clickTag.gameObject;
 		
 		// The first tile's coordinates are held in a temporary before being overwritten.
-		int[] a = new int[]{ cur.EX, cur.EY };
+		int[] curPos = new int[]{ cur.EX, cur.EY };
 		cur.EX = clickTag.EX;
 		cur.EY = clickTag.EY;
-		clickTag.EX = a[0];
-		clickTag.EY = a[1];
+		clickTag.EX = curPos[0];
+		clickTag.EY = curPos[1];
 		
 		ClickT = clickTag;
 		
@@ -1072,7 +1072,7 @@ public class PlayLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Cuts remove into runs of consecutive tiles with the same group id. ExMater starts at -2 so
+	/// Cuts remove into runs of consecutive tiles with the same group id. LastGroupIndex starts at -2 so
 	/// the first tile always opens a run. A run is written out when the id changes or the list
 	/// ends. At the end, the last tile is counted into the final run, which is why indices start at
 	/// i - 0 there.
@@ -1081,12 +1081,12 @@ public class PlayLogic : MonoBehaviour
 	{
 		ArrayList RemovePerfectGroup = new ArrayList();
 
-		int ExMater = -2;
+		int LastGroupIndex = -2;
 		int RepeatNum = 0;
 
 		for( int i = 0 ; i < remove.Count ; i++ )
 		{
-			if( ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[0] != ExMater && ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[1] != ExMater || i == remove.Count - 1)
+			if( ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[0] != LastGroupIndex && ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[1] != LastGroupIndex || i == remove.Count - 1)
 			{
 				if( i == remove.Count - 1 )
 				{
@@ -1118,7 +1118,7 @@ public class PlayLogic : MonoBehaviour
 				}
 
 				// Row-grouped tiles use their row id and column-grouped tiles their column id.
-				ExMater = ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[0] != -1 ? ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[0] : ( (GameObject)remove[i]).GetComponent<Element>().GroupIndex[1];
+				LastGroupIndex = ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[0] != -1 ? ((GameObject)remove[i]).GetComponent<Element>().GroupIndex[0] : ( (GameObject)remove[i]).GetComponent<Element>().GroupIndex[1];
 
 				RepeatNum = 1;
 			}
@@ -1659,13 +1659,13 @@ public class PlayLogic : MonoBehaviour
 				}
 			}
 
-			int isNDNum = 0;
+			int NDNum = 0;
 
 			for( int i = 0 ; i < CurrentRemove.Length ; i++ )
 			{
 				if( CurrentRemove[i].GetComponent<Element>().isND )
 				{
-					isNDNum ++;
+					NDNum ++;
 				}
 			}
 
@@ -1673,7 +1673,7 @@ public class PlayLogic : MonoBehaviour
 			// A group mixing ND and normal tiles is not removed yet. The rest are turned ND first
 			// and the group is kept in CurrentRemove. Removal resumes after SendNDAnimMessage
 			// clears isRemoveNDAnim.
-			if( isNDNum > 0 && isNDNum < CurrentRemove.Length )
+			if( NDNum > 0 && NDNum < CurrentRemove.Length )
 			{
 				for( int i = 0 ; i < CurrentRemove.Length ; i++ )
 				{
@@ -1713,7 +1713,7 @@ public class PlayLogic : MonoBehaviour
 				}
 			}
 			//生成10字
-			if( isHaveTen && Map.GetInstance().HaveTen && isNDNum == 0 )
+			if( isHaveTen && Map.GetInstance().HaveTen && NDNum == 0 )
 			{
 				for( int i = 0 ; i < CurrentRemove.Length ; i++ )
 				{
@@ -1749,11 +1749,11 @@ public class PlayLogic : MonoBehaviour
 				}
 				
 				// Exactly 4 gives FOUR and 5 or more gives FIVE. Three-tile groups create nothing.
-				if( CurrentRemove.Length == 4 && Map.GetInstance().HaveFour && isNDNum == 0 )
+				if( CurrentRemove.Length == 4 && Map.GetInstance().HaveFour && NDNum == 0 )
 				{
 					Map.GetInstance().CreateEffect( EffectEnum.Compound, CurrentRemove[TempIndex].GetComponent<Element>().EX, CurrentRemove[TempIndex].GetComponent<Element>().EY ).GetComponent<EffectsSprite>().SetCreateSpecialState( SPECIAL_TYPE.FOUR, CurrentRemove[TempIndex].GetComponent<Element>().EX, CurrentRemove[TempIndex].GetComponent<Element>().EY );
 				}
-				else if( CurrentRemove.Length > 4 && Map.GetInstance().HaveFive && isNDNum == 0 )
+				else if( CurrentRemove.Length > 4 && Map.GetInstance().HaveFive && NDNum == 0 )
 				{
 					Map.GetInstance().CreateEffect( EffectEnum.Compound, CurrentRemove[TempIndex].GetComponent<Element>().EX, CurrentRemove[TempIndex].GetComponent<Element>().EY ).GetComponent<EffectsSprite>().SetCreateSpecialState( SPECIAL_TYPE.FIVE, CurrentRemove[TempIndex].GetComponent<Element>().EX, CurrentRemove[TempIndex].GetComponent<Element>().EY );
 				}
@@ -1775,9 +1775,9 @@ public class PlayLogic : MonoBehaviour
 					isCompound = true;
 
 					
-					// temp counts crossing duplicates. For a 5-tile cross listed as 6 entries, the
-					// centre appears twice, so temp = 2 and the merge count is 6 - 2 - 1 = 3.
-					int temp = 0;
+					// repeatNum counts crossing duplicates. For a 5-tile cross listed as 6 entries, the
+					// centre appears twice, so repeatNum = 2 and the merge count is 6 - 2 - 1 = 3.
+					int repeatNum = 0;
 					
 					if( isHaveTen )
 					{
@@ -1785,7 +1785,7 @@ public class PlayLogic : MonoBehaviour
 						{
 							if( !CastHave( i, CurrentRemove ) )
 							{
-								temp++;
+								repeatNum++;
 							}
 						}
 					}
@@ -1830,11 +1830,11 @@ public class PlayLogic : MonoBehaviour
 						    ( CurrentRemove[tempIndex].GetComponent<Element>().EX == CurrentRemove[i].GetComponent<Element>().EX && 
 						     CurrentRemove[tempIndex].GetComponent<Element>().EY == CurrentRemove[i].GetComponent<Element>().EY ) )
 						{
-							CurrentRemove[i].GetComponent<Element>().BeginCompound( true, null, ( CurrentRemove.Length - temp - 1 ) );
+							CurrentRemove[i].GetComponent<Element>().BeginCompound( true, null, ( CurrentRemove.Length - repeatNum - 1 ) );
 						}
 						else
 						{
-							CurrentRemove[i].GetComponent<Element>().BeginCompound( false, CurrentRemove[tempIndex], ( CurrentRemove.Length - temp - 1 ) );
+							CurrentRemove[i].GetComponent<Element>().BeginCompound( false, CurrentRemove[tempIndex], ( CurrentRemove.Length - repeatNum - 1 ) );
 						}
 					}
 				}
@@ -1850,21 +1850,21 @@ public class PlayLogic : MonoBehaviour
 
 				for( int i = 0 ; i < NeedEffect.Count ; i++ )
 				{
-					int[] temp = (int[])NeedEffect[i];
+					int[] cell = (int[])NeedEffect[i];
 
-					bool isR = false;
+					bool isInGroup = false;
 
 					for( int j = 0 ; j < CurrentRemove.Length ; j++ )
 					{
-						if( temp[0] == CurrentRemove[j].GetComponent<Element>().EX && temp[1] == CurrentRemove[j].GetComponent<Element>().EY )
+						if( cell[0] == CurrentRemove[j].GetComponent<Element>().EX && cell[1] == CurrentRemove[j].GetComponent<Element>().EY )
 						{
-							isR = true;
+							isInGroup = true;
 						}
 					}
 
-					if( isR ) continue;
+					if( isInGroup ) continue;
 
-					Map.GetInstance().MyElement[temp[0],temp[1]].GetComponent<Element>().ActivateAround();
+					Map.GetInstance().MyElement[cell[0],cell[1]].GetComponent<Element>().ActivateAround();
 				}
 
 				CurrentRemove = null;
@@ -1881,7 +1881,7 @@ public class PlayLogic : MonoBehaviour
 					isCompound = true;
 					
 					
-					int temp = 0;
+					int repeatNum = 0;
 
 					if( isHaveTen )
 					{
@@ -1889,7 +1889,7 @@ public class PlayLogic : MonoBehaviour
 						{
 							if( !CastHave( i, CurrentRemove ) )
 							{
-								temp++;
+								repeatNum++;
 							}
 						}
 					}
@@ -1930,11 +1930,11 @@ public class PlayLogic : MonoBehaviour
 						    ( CurrentRemove[tempIndex].GetComponent<Element>().EX == CurrentRemove[i].GetComponent<Element>().EX && 
 						     CurrentRemove[tempIndex].GetComponent<Element>().EY == CurrentRemove[i].GetComponent<Element>().EY ) )
 						{
-							CurrentRemove[i].GetComponent<Element>().BeginCompound( true, null, ( CurrentRemove.Length - temp - 1 ) );
+							CurrentRemove[i].GetComponent<Element>().BeginCompound( true, null, ( CurrentRemove.Length - repeatNum - 1 ) );
 						}
 						else
 						{
-							CurrentRemove[i].GetComponent<Element>().BeginCompound( false, CurrentRemove[tempIndex], ( CurrentRemove.Length - temp - 1 ) );
+							CurrentRemove[i].GetComponent<Element>().BeginCompound( false, CurrentRemove[tempIndex], ( CurrentRemove.Length - repeatNum - 1 ) );
 						}
 					}
 				}
@@ -1949,22 +1949,22 @@ public class PlayLogic : MonoBehaviour
 				
 				for( int i = 0 ; i < NeedEffect.Count ; i++ )
 				{
-					int[] temp = (int[])NeedEffect[i];
+					int[] cell = (int[])NeedEffect[i];
 
-					bool isR = false;
+					bool isInGroup = false;
 					
 					for( int j = 0 ; j < CurrentRemove.Length ; j++ )
 					{
-						if( temp[0] == CurrentRemove[j].GetComponent<Element>().EX && temp[1] == CurrentRemove[j].GetComponent<Element>().EY )
+						if( cell[0] == CurrentRemove[j].GetComponent<Element>().EX && cell[1] == CurrentRemove[j].GetComponent<Element>().EY )
 						{
-							isR = true;
+							isInGroup = true;
 						}
 					}
 
-					if( isR ) continue;
+					if( isInGroup ) continue;
 
 					
-					Map.GetInstance().MyElement[temp[0],temp[1]].GetComponent<Element>().ActivateAround();
+					Map.GetInstance().MyElement[cell[0],cell[1]].GetComponent<Element>().ActivateAround();
 				}
 				
 				CurrentRemove = null;
@@ -2376,11 +2376,11 @@ public class PlayLogic : MonoBehaviour
 			tempST.transform.localScale = Vector3.one;
 
 			// Steps left count down, so tiles are taken in order. With 5 steps, the first call
-			// uses index 0 and temp 0 (TEN), then index 1 (FOUR), then index 2 (FIVE). Later ones
+			// uses index 0 and addedNum 0 (TEN), then index 1 (FOUR), then index 2 (FIVE). Later ones
 			// get NONE.
 			GameObject tempTag = DistributionEle[DistributionEle.Length - GameControl.GetInstance().GetResidueStep()];
 
-			int temp = AllDistributionNum - GameControl.GetInstance().GetResidueStep();
+			int addedNum = AllDistributionNum - GameControl.GetInstance().GetResidueStep();
 
 			// This is the same step-consuming call used after a successful swap, so the remaining
 			// count moves on.
@@ -2388,7 +2388,7 @@ public class PlayLogic : MonoBehaviour
 
 			SPECIAL_TYPE tempIndex = SPECIAL_TYPE.NONE;
 
-			switch( temp )
+			switch( addedNum )
 			{
 			case 0:
 				tempIndex = SPECIAL_TYPE.TEN;
