@@ -991,7 +991,7 @@ public class PlayLogic : MonoBehaviour
 		}
 		for( int i  = 0 ; i < TemTenIndex.Count ; i++ )
 		{
-			ten.Add( (GameObject)remove[(int)TemTenIndex[i]] );
+			ten.Add( remove[(int)TemTenIndex[i]] );
 		}
 
 		RemoveIndexList( remove, TemTenIndex );
