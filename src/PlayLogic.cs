@@ -238,8 +238,8 @@ public class PlayLogic : MonoBehaviour
 	public float RemoveSpaceTimeSingle;
 	public float DropSpaceTime;
 	
-	private ArrayList GRemoveIndex;
-	private ArrayList GTenRemoveIndex;
+	private ArrayList GRemoveGroup;
+	private ArrayList GTenRemoveGroup;
 	
 	private GameObject[] CurrentRemove;
 	
@@ -760,8 +760,8 @@ public class PlayLogic : MonoBehaviour
 					StartNDAnim( temp );
 				}
 
-				GTenRemoveIndex = TenGroup;
-				GRemoveIndex = Group;
+				GTenRemoveGroup = TenGroup;
+				GRemoveGroup = Group;
 				
 				if( LState == LogicState.NDAnim )
 				{
@@ -1590,7 +1590,7 @@ public class PlayLogic : MonoBehaviour
 
 			if( CurrentRemove == null )
 			{
-				if( GTenRemoveIndex.Count > 0 )
+				if( GTenRemoveGroup.Count > 0 )
 				{
 					// Each group in a chain plays the next combo sound, up to "Combo15". The count
 					// resets to 1 when the chain ends in a drop.
@@ -1601,15 +1601,15 @@ public class PlayLogic : MonoBehaviour
 						SoundID ++;
 					}
 
-					CurrentRemove = (GameObject[])GTenRemoveIndex[0];
+					CurrentRemove = (GameObject[])GTenRemoveGroup[0];
 					
 					Debug.Log( "10字数量 == " + CurrentRemove.Length );
 					
-					GTenRemoveIndex.RemoveAt(0);
+					GTenRemoveGroup.RemoveAt(0);
 					
 					isHaveTen = true;
 				}
-				else if( GRemoveIndex.Count > 0 )
+				else if( GRemoveGroup.Count > 0 )
 				{
 					GameMusic.GetInstance().PlaySound( "Combo" + SoundID );
 
@@ -1618,9 +1618,9 @@ public class PlayLogic : MonoBehaviour
 						SoundID ++;
 					}
 
-					CurrentRemove = (GameObject[])GRemoveIndex[0];
+					CurrentRemove = (GameObject[])GRemoveGroup[0];
 					
-					GRemoveIndex.RemoveAt(0);
+					GRemoveGroup.RemoveAt(0);
 				}
 				else
 				{
@@ -1973,7 +1973,7 @@ public class PlayLogic : MonoBehaviour
 			
 			// After the last group, the next tick comes after DropSpaceTime instead of the full
 			// group interval.
-			if( GTenRemoveIndex.Count == 0 && GRemoveIndex.Count == 0 )
+			if( GTenRemoveGroup.Count == 0 && GRemoveGroup.Count == 0 )
 			{
 				TimeGroup = RemoveSpaceTimeGroup - DropSpaceTime;
 			}
