@@ -192,7 +192,7 @@ public class GameControl : MonoBehaviour
 
         // 获取关卡数据
         GAME_ELEMENT_TYPE[] EgameArray;
-        int[] nnmmAr;
+        int[] needCounts;
 
         // 速度模式关卡素材配置
         if (isSpeedType)
@@ -200,7 +200,7 @@ public class GameControl : MonoBehaviour
             // Speed mode always collects these six element types, one of each, so every counted
             // clear scores as a goal element.
             EgameArray = new GAME_ELEMENT_TYPE[6] { GAME_ELEMENT_TYPE.TYPE_KG, GAME_ELEMENT_TYPE.TYPE_XHS, GAME_ELEMENT_TYPE.TYPE_TY, GAME_ELEMENT_TYPE.TYPE_SD, GAME_ELEMENT_TYPE.TYPE_QZ, GAME_ELEMENT_TYPE.TYPE_NHT };
-            nnmmAr = new int[6] { 1, 1, 1, 1, 1, 1 };
+            needCounts = new int[6] { 1, 1, 1, 1, 1, 1 };
 
             // 速度模式消耗一个体力
             ClassTools.ChangePersonState("Power", "-1");
@@ -214,10 +214,10 @@ public class GameControl : MonoBehaviour
                 EgameArray[i] = (GAME_ELEMENT_TYPE)int.Parse(GameData.lList[LevelIndex - 1].LevelType[i]);
             }
 
-            nnmmAr = new int[GameData.lList[LevelIndex - 1].Count.Length];
-            for (int i = 0; i < nnmmAr.Length; i++)
+            needCounts = new int[GameData.lList[LevelIndex - 1].Count.Length];
+            for (int i = 0; i < needCounts.Length; i++)
             {
-                nnmmAr[i] = int.Parse(GameData.lList[LevelIndex - 1].Count[i]);
+                needCounts[i] = int.Parse(GameData.lList[LevelIndex - 1].Count[i]);
             }
 
         }
@@ -248,7 +248,7 @@ public class GameControl : MonoBehaviour
 
         // A first count of -1 marks a boss level; the Power column then gives one boss health
         // value per count entry.
-        GameBoss.GetInstance().isBossLevel = (nnmmAr[0] == -1) ? true : false;
+        GameBoss.GetInstance().isBossLevel = (needCounts[0] == -1) ? true : false;
 
         // 如是Boss关卡
         if (GameBoss.GetInstance().isBossLevel)
@@ -256,7 +256,7 @@ public class GameControl : MonoBehaviour
 
             GameMusic.GetInstance().PlayBGM(MUSIC_BGM_TYPE.Boss);
 
-            BossPower = new float[nnmmAr.Length];
+            BossPower = new float[needCounts.Length];
             for (int i = 0; i < BossPower.Length; i++)
             {
                 BossPower[i] = float.Parse(GameData.lList[LevelIndex - 1].Power[i], System.Globalization.CultureInfo.InvariantCulture);
@@ -267,7 +267,7 @@ public class GameControl : MonoBehaviour
 
         // Goals must be set before the sub-systems below are initialised, and before
         // ReSetIntegral, since scoring checks goals through EVerify.
-        SetNeedArray(EgameArray, nnmmAr);
+        SetNeedArray(EgameArray, needCounts);
 
         PlayLogic.GetInstance().isOverPrize = false;
 
@@ -365,11 +365,11 @@ public class GameControl : MonoBehaviour
             NeedDiaplay[i].GetComponentInChildren<UILabel>().text = num[i] == -1 ? string.Empty : num[i].ToString();
 
 
-            string ss = array[i].ToString();
-            ss += "_stay";
+            string spriteName = array[i].ToString();
+            spriteName += "_stay";
 
             NeedDiaplay[i].EIndex = array[i];
-            NeedDiaplay[i].GetComponentInChildren<UISprite>().spriteName = ss;
+            NeedDiaplay[i].GetComponentInChildren<UISprite>().spriteName = spriteName;
         }
 
 
@@ -382,14 +382,14 @@ public class GameControl : MonoBehaviour
         for (int i = 0; i < NeedDiaplay.Length; i++)
         {
 
-            GameObject ba = (GameObject)Instantiate(NeedElement);
-            ba.transform.GetComponentInChildren<UILabel>().gameObject.SetActive(false);
+            GameObject needIcon = (GameObject)Instantiate(NeedElement);
+            needIcon.transform.GetComponentInChildren<UILabel>().gameObject.SetActive(false);
 
-            ba.transform.parent = StarNeedF.transform;
-            ba.transform.localPosition = new Vector3(StarNeedF.transform.localPosition.x - length + i * StarNeedSpace, 0, StarNeedF.transform.localPosition.z);
-            ba.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
+            needIcon.transform.parent = StarNeedF.transform;
+            needIcon.transform.localPosition = new Vector3(StarNeedF.transform.localPosition.x - length + i * StarNeedSpace, 0, StarNeedF.transform.localPosition.z);
+            needIcon.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
 
-            ba.GetComponentInChildren<UISprite>().spriteName = NeedDiaplay[i].EIndex.ToString() + "_stay";
+            needIcon.GetComponentInChildren<UISprite>().spriteName = NeedDiaplay[i].EIndex.ToString() + "_stay";
         }
     }
 
@@ -550,7 +550,7 @@ public class GameControl : MonoBehaviour
             return 0;
         }
         // 0为未结束、1成功、-1失败
-        int isO = 1;
+        int overState = 1;
 
         if (GameBoss.GetInstance().isBossLevel)
         {
@@ -559,7 +559,7 @@ public class GameControl : MonoBehaviour
             {
                 // A boss level is won only when boss HP reaches 0; the goal counts are not
                 // checked.
-                isO = 0;
+                overState = 0;
             }
             else
             {
@@ -572,7 +572,7 @@ public class GameControl : MonoBehaviour
         else
         {
             // 是用户过关
-            isO = 1;
+            overState = 1;
 
             for (int i = 0; i < NeedNum.Length; i++)
             {
@@ -580,7 +580,7 @@ public class GameControl : MonoBehaviour
                 // forced to display 0.
                 if (NeedNum[i] > 0)
                 {
-                    isO = 0;
+                    overState = 0;
                     break;
                 }
                 NeedNumDisplay[i] = 0;
@@ -593,24 +593,24 @@ public class GameControl : MonoBehaviour
         }
 
         // 如果没结束继续判断剩余步数
-        if (isO != 1)
+        if (overState != 1)
         {
             // While goals remain, having moves left means the game goes on and having none means a
             // loss.
             if (ResidueStep > 0)
             {
-                isO = 0;
+                overState = 0;
             }
             else
             {
-                isO = -1;
+                overState = -1;
             }
         }else
         {
             GameBoss.GetInstance().BossPlayAnim("win");
         }
 
-        if (isO == -1)
+        if (overState == -1)
         {
             if (GameBoss.GetInstance().isBossLevel)
             {
@@ -622,7 +622,7 @@ public class GameControl : MonoBehaviour
             }
         }
 
-        return isO;
+        return overState;
     }
 
 
@@ -835,14 +835,14 @@ public class GameControl : MonoBehaviour
         {
             for (int i = 1; i < GameData.lList[_Name - 1].RewardType.Length + 1; i++)
             {
-                GameObject AA = Instantiate(Resources.Load("Start_Prop_Item")) as GameObject;
-                AA.transform.parent = GameObject.Find("Pass_Prop_" + i).transform;
-                AA.transform.localScale = Vector3.one;
-                AA.transform.localPosition = Vector3.zero;
+                GameObject propItem = Instantiate(Resources.Load("Start_Prop_Item")) as GameObject;
+                propItem.transform.parent = GameObject.Find("Pass_Prop_" + i).transform;
+                propItem.transform.localScale = Vector3.one;
+                propItem.transform.localPosition = Vector3.zero;
 
-                AA.transform.FindChild("Prop_Icon").GetComponent<UISprite>().spriteName = GameData.lList[_Name - 1].RewardType[i - 1];
+                propItem.transform.FindChild("Prop_Icon").GetComponent<UISprite>().spriteName = GameData.lList[_Name - 1].RewardType[i - 1];
 
-                AA.transform.FindChild("Prop_btn").gameObject.SetActive(false);
+                propItem.transform.FindChild("Prop_btn").gameObject.SetActive(false);
                 GameObject.Find("Pass_Prop_" + i).transform.FindChild("Label").GetComponent<UILabel>().text = GameData.lList[_Name - 1].RewardCount[i - 1];
             }
         }
@@ -1097,12 +1097,12 @@ public class GameControl : MonoBehaviour
             IntegralLabel.text = Integra.ToString();
         }
 
-        int a = JudgeStar();
-        if (a > 0)
+        int starLevel = JudgeStar();
+        if (starLevel > 0)
         {
             // Pops the top-bar star for the current rating; PlayGameStar ignores stars already
             // shown.
-            PlayGameStar(GameIntegralStar[a - 1]);
+            PlayGameStar(GameIntegralStar[starLevel - 1]);
         }
     }
 
