@@ -101,7 +101,7 @@ public class GameBoss : MonoBehaviour {
             BossHPLabel.text = "0%";
         }
         // The bar runs from 0 to 1 while health runs from 0 to 100.
-        BossBar.value = (float)BossDisHP / 100.0f;
+        BossBar.value = BossDisHP / 100.0f;
     }
     //根据当前消除消除的元素类型与数量精确扣除Boss血量
     public void BossHpReduce(GAME_ELEMENT_TYPE ele, int mul, bool isDis) {

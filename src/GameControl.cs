@@ -248,7 +248,7 @@ public class GameControl : MonoBehaviour
 
         // A first count of -1 marks a boss level; the Power column then gives one boss health
         // value per count entry.
-        GameBoss.GetInstance().isBossLevel = (needCounts[0] == -1) ? true : false;
+        GameBoss.GetInstance().isBossLevel = needCounts[0] == -1;
 
         // 如是Boss关卡
         if (GameBoss.GetInstance().isBossLevel)
@@ -496,7 +496,7 @@ public class GameControl : MonoBehaviour
     {
         for (int i = 0; i < NeedArray.Length; i++)
         {
-            if (index == (GAME_ELEMENT_TYPE)NeedArray[i])
+            if (index == NeedArray[i])
             {
 
                 // The display is clamped at 0 so that over-collecting never shows a negative
@@ -515,7 +515,7 @@ public class GameControl : MonoBehaviour
     {
         for (int i = 0; i < NeedArray.Length; i++)
         {
-            if (index == (GAME_ELEMENT_TYPE)NeedArray[i])
+            if (index == NeedArray[i])
             {
                 NeedNum[i] = NeedNum[i] - multiple < 0 ? 0 : NeedNum[i] - multiple;
             }
@@ -529,7 +529,7 @@ public class GameControl : MonoBehaviour
     {
         for (int i = 0; i < NeedArray.Length; i++)
         {
-            if (index == (GAME_ELEMENT_TYPE)NeedArray[i] && !nd)
+            if (index == NeedArray[i] && !nd)
             {
                 return i;
             }
@@ -907,7 +907,7 @@ public class GameControl : MonoBehaviour
 
         // Flips the toggle back, since the pause button toggled it but the pause did not take
         // effect.
-        StopToggle.value = StopToggle.value ? false : true;
+        StopToggle.value = !StopToggle.value;
         StopToggle.GetComponent<ReToggle>().SetValue(StopToggle.value);
     }
 

@@ -33,9 +33,9 @@ public class GameMusic : MonoBehaviour
         Instance = this;
 
         // Both settings default to on when nothing has been saved.
-        IsMusic = PlayerPrefs.GetInt("Game_IsMusic", 1) == 1 ? true : false;
+        IsMusic = PlayerPrefs.GetInt("Game_IsMusic", 1) == 1;
 
-        IsSound = PlayerPrefs.GetInt("Game_IsSound", 1) == 1 ? true : false;
+        IsSound = PlayerPrefs.GetInt("Game_IsSound", 1) == 1;
     }
     void Start()
     {

@@ -129,9 +129,7 @@ public class SpeedType : MonoBehaviour
             if (isSuperPlan == false) //不是超级模式
             {
                 // The cast to float avoids integer division, so 20 of 40 gives 0.5.
-                float tempV = CurSuperPlanNum / (float)SuperPlanUp;
-
-                SuperModelPlan.value = tempV;
+                SuperModelPlan.value = CurSuperPlanNum / (float)SuperPlanUp;
 
                 if (CurSuperPlanNum >= SuperPlanUp)
                 {
