@@ -711,7 +711,7 @@ public class GameControl : MonoBehaviour
             {
                 // Prop 17 is the extra-moves item; if the player has one, Use is shown, otherwise
                 // Buy.
-                if (bList[i].PropId == 17)
+                if (bList[i].PropId == (int)PROP_TYPE.Add5Step)
                 {
                     isHaveProp = true;
                 }
@@ -746,7 +746,7 @@ public class GameControl : MonoBehaviour
         // Slot 7 of PropNum mirrors bag prop 17; both the in-game count and the saved bag are
         // decremented.
         GameProp.GetInstance().PropNum[7]--;
-        ClassTools.UpdateBagProp(17.ToString(), (-1).ToString());
+        ClassTools.UpdateBagProp(((int)PROP_TYPE.Add5Step).ToString(), (-1).ToString());
 
         GameProp.GetInstance().UseAddFiveStep();
 
@@ -758,7 +758,7 @@ public class GameControl : MonoBehaviour
     }
     public void ClickMoveOverBuy()
     {
-        UIGridView.ParseBuyPanel((ClassTools.GetPropItem(17.ToString())), 0);
+        UIGridView.ParseBuyPanel((ClassTools.GetPropItem(((int)PROP_TYPE.Add5Step).ToString())), 0);
     }
 
 
