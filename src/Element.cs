@@ -300,9 +300,9 @@ public class Element : MonoBehaviour {
 					UpPos -= transform.localPosition;
 					
 					//计算出uppos和up的夹角
-					float JJ = Vector3.Angle(UpPos,Vector3.up);
+					float angle = Vector3.Angle(UpPos,Vector3.up);
 					//夹角较小 向上
-					if (JJ <  Map.GetInstance().ElementSpace/2) {
+					if (angle <  Map.GetInstance().ElementSpace/2) {
 						// An upward swipe pairs with index EX-1. The up cone is ElementSpace/2
 						// degrees wide, while down uses a fixed 135.
 						if(EX-1 >= 0){
@@ -315,7 +315,7 @@ public class Element : MonoBehaviour {
 						}
 					}
 					//夹角大于135 向下
-					else if (JJ > 135) {
+					else if (angle > 135) {
 						// EX is bounded by temporaryLine and EY by temporaryRank.
 						if(EX+1 < Map.GetInstance().temporaryLine){
 							if(Map.GetInstance().MyElement[EX+1,EY] != null){
