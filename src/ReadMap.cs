@@ -10,7 +10,6 @@ public class ReadMap
         // A null, non-list or empty result leaves the array untouched.
         if(Src != null && Src.Count > 0)
         {
-            Node[,] MyNode = nodes;
             for (int i = 0; i < Src.Count; i++)
             {
                 Dictionary<string, object> item = (Dictionary<string, object>)Src[i];
@@ -30,7 +29,7 @@ public class ReadMap
                 node.elementLayerType = (GAME_ELEMENT_TYPE)elementType;
                 node.gameLayerType = (GAME_LAYER_TYPE)gameType;
                 // A repeated coordinate overwrites the earlier node, so the last entry wins.
-                MyNode[node.xPos, node.yPos] = node;
+                nodes[node.xPos, node.yPos] = node;
             }
         }
     }

@@ -32,7 +32,7 @@ public class SpecialState : MonoBehaviour
                         {
                             // Range(1, 101) yields 1 to 100, so Probability 30 passes about 30
                             // percent of cells.
-                            bool isP = UnityEngine.Random.Range(1, 101) <= Probability ? true : false;
+                            bool isP = UnityEngine.Random.Range(1, 101) <= Probability;
                             // Other matching cells get a travelling effect and count toward
                             // changeNum; the source cell is cleared directly below.
                             if (!(i == EX && j == EY))//排除自身
@@ -86,7 +86,7 @@ public class SpecialState : MonoBehaviour
                             {
                                 // Strict less-than here, unlike the rainbow case, so Probability
                                 // 30 passes 29 values of 100.
-                                bool isP = UnityEngine.Random.Range(1, 101) < Probability ? true : false;
+                                bool isP = UnityEngine.Random.Range(1, 101) < Probability;
                                 // The upper bound is exclusive, so FourInterval {2, 5} gives 2, 3
                                 // or 4; FourInterval needs at least two entries.
                                 int changeType = UnityEngine.Random.Range(FourInterval[0], FourInterval[1]);
