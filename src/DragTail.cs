@@ -13,7 +13,7 @@ public class DragTail : MonoBehaviour
     private Vector3 Target;
     private float Speed;
     private int Mode;
-    private int ChangeType;
+    private int AddCount;
     private int EX;
     private int EY;
 
@@ -32,7 +32,7 @@ public class DragTail : MonoBehaviour
                 if (Mode == 0)
                     e.RemoveSelf(false, 0);
                 else
-                    Map.GetInstance().AddNum(EX, EY, ChangeType);
+                    Map.GetInstance().AddNum(EX, EY, AddCount);
             }
             PlayLogic.GetInstance().MessageSpecialStateNum();
             Destroy(gameObject);
@@ -42,13 +42,13 @@ public class DragTail : MonoBehaviour
     /// <param name="tag">目标位置</param>
     /// <param name="n">速度</param>
     /// <param name="mode">0 五连, 1 四连</param>
-    /// <param name="changeType">四连增加的数量</param>
-    public void BeginEffect(Vector3 tag, int n, int mode, int changeType, int x, int y)
+    /// <param name="addCount">四连增加的数量</param>
+    public void BeginEffect(Vector3 tag, int n, int mode, int addCount, int x, int y)
     {
         Target = tag;
         Speed = n * SpeedUnit;
         Mode = mode;
-        ChangeType = changeType;
+        AddCount = addCount;
         EX = x;
         EY = y;
         isFly = true;

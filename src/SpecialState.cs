@@ -89,13 +89,13 @@ public class SpecialState : MonoBehaviour
                                 bool isP = UnityEngine.Random.Range(1, 101) < Probability;
                                 // The upper bound is exclusive, so FourInterval {2, 5} gives 2, 3
                                 // or 4; FourInterval needs at least two entries.
-                                int changeType = UnityEngine.Random.Range(FourInterval[0], FourInterval[1]);
+                                int addCount = UnityEngine.Random.Range(FourInterval[0], FourInterval[1]);
                                 if (isDVerify)
                                 {
                                     if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isP && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex) && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK)
                                     {
                                         GameObject ef = Map.GetInstance().CreateEffect(EffectEnum.FourAndFive, EX, EY);
-                                        ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 1, changeType, i, j);
+                                        ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 1, addCount, i, j);
 										changeNum++;
                                     }
                                 }
@@ -104,7 +104,7 @@ public class SpecialState : MonoBehaviour
                                     if (GameControl.GetInstance().EVerify(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex, Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND) != -1 && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex))
                                     {
                                         GameObject ef = Map.GetInstance().CreateEffect(EffectEnum.FourAndFive, EX, EY);
-                                        ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 1, changeType, i, j);
+                                        ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 1, addCount, i, j);
 										changeNum++;
                                     }
                                 }
