@@ -32,12 +32,12 @@ public class SpecialState : MonoBehaviour
                         {
                             // Range(1, 101) yields 1 to 100, so Probability 30 passes about 30
                             // percent of cells.
-                            bool isP = UnityEngine.Random.Range(1, 101) <= Probability;
+                            bool isPicked = UnityEngine.Random.Range(1, 101) <= Probability;
                             // Other matching cells get a travelling effect and count toward
                             // changeNum; the source cell is cleared directly below.
                             if (!(i == EX && j == EY))//排除自身
                             {
-                                if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND)
+                                if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isPicked && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND)
                                 {
                                     GameObject ef = Map.GetInstance().CreateEffect(EffectEnum.FourAndFive, EX, EY);
                                     ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 0, 0, i, j);
@@ -53,7 +53,7 @@ public class SpecialState : MonoBehaviour
                             }
                             if (i == EX && j == EY)//是自身则自己消除
                             {
-                                if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND)
+                                if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isPicked && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND)
                                     Map.GetInstance().MyElement[i, j].GetComponent<Element>().RemoveSelf(true, 0);
                             }
                         }
@@ -86,13 +86,13 @@ public class SpecialState : MonoBehaviour
                             {
                                 // Strict less-than here, unlike the rainbow case, so Probability
                                 // 30 passes 29 values of 100.
-                                bool isP = UnityEngine.Random.Range(1, 101) < Probability;
+                                bool isPicked = UnityEngine.Random.Range(1, 101) < Probability;
                                 // The upper bound is exclusive, so FourInterval {2, 5} gives 2, 3
                                 // or 4; FourInterval needs at least two entries.
                                 int addCount = UnityEngine.Random.Range(FourInterval[0], FourInterval[1]);
                                 if (isDVerify)
                                 {
-                                    if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isP && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex) && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK)
+                                    if (Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex == CurElementIndex && isPicked && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex) && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK)
                                     {
                                         GameObject ef = Map.GetInstance().CreateEffect(EffectEnum.FourAndFive, EX, EY);
                                         ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 1, addCount, i, j);
@@ -101,7 +101,7 @@ public class SpecialState : MonoBehaviour
                                 }
                                 else
                                 {
-                                    if (GameControl.GetInstance().EVerify(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex, Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND) != -1 && isP && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex))
+                                    if (GameControl.GetInstance().EVerify(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex, Map.GetInstance().MyElement[i, j].GetComponent<Element>().isND) != -1 && isPicked && !Map.GetInstance().MyElement[i, j].GetComponent<Element>().IsBK && Map.GetInstance().IsNormalElement(Map.GetInstance().MyElement[i, j].GetComponent<Element>().EIndex))
                                     {
                                         GameObject ef = Map.GetInstance().CreateEffect(EffectEnum.FourAndFive, EX, EY);
                                         ef.GetComponent<DragTail>().BeginEffect(Map.GetInstance().MyElement[i, j].transform.localPosition, 6, 1, addCount, i, j);
