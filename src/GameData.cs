@@ -27,32 +27,32 @@ using UnityEngine;
         //服务器数据前缀
         static string Url = "http://203.0.113.10";
         /// <summary>
-        /// Static initializers run in textual order, so Url and Post must stay above the endpoint
-        /// strings built from them. Those strings are built once, and later changes to Url or Post
+        /// Static initializers run in textual order, so Url and Port must stay above the endpoint
+        /// strings built from them. Those strings are built once, and later changes to Url or Port
         /// do not reach them.
         /// </summary>
-        static int Post = 8002;
+        static int Port = 8002;
 
         //1.登录
-        public static string LoginHttp = Url + ":" + Post + "/index/login";
+        public static string LoginHttp = Url + ":" + Port + "/index/login";
         //2.公告
-        public static string NoticeHttp = Url + ":" + Post + "/index/get_notice";
+        public static string NoticeHttp = Url + ":" + Port + "/index/get_notice";
         //3.CDKey
-        public static string CDKeyHttp = Url + ":" + Post + "/index/check_code";
+        public static string CDKeyHttp = Url + ":" + Port + "/index/check_code";
         //5.获取签到记录
-        public static string GetSignInHttp = Url + ":" + Post + "/user/get_sign_in_records";
+        public static string GetSignInHttp = Url + ":" + Port + "/user/get_sign_in_records";
         //6.签到数据
-        public static string SignInHttp = Url + ":" + Post + "/user/create_sign_in_records";
+        public static string SignInHttp = Url + ":" + Port + "/user/create_sign_in_records";
         //7.获取奖励信息
-        public static string GetStarReward = Url + ":" + Post + "/user/get_star_reward";
+        public static string GetStarReward = Url + ":" + Port + "/user/get_star_reward";
         //8.获取奖励
-        public static string ReceiveStarReward = Url + ":" + Post + "/user/receive";
+        public static string ReceiveStarReward = Url + ":" + Port + "/user/receive";
         //搜索好友
-        public static string SearchFriend = Url + ":" + Post + "/user/search";
+        public static string SearchFriend = Url + ":" + Port + "/user/search";
         //好友排名 post : user_id page （普通模式）
-		public static string FriendRank = Url+":"+Post+"/checkpoint/getFriendListOfTopSpeed";
+		public static string FriendRank = Url+":"+Port+"/checkpoint/getFriendListOfTopSpeed";
 		//世界排名 post : none （普通模式）
-		public static string WorldRank = Url + ":" + Post + "/checkpoint/getNationalTopSpeedRandList";
+		public static string WorldRank = Url + ":" + Port + "/checkpoint/getNationalTopSpeedRandList";
 
         /// <summary>
         /// Points every endpoint above at the server address given by the settings.
