@@ -78,7 +78,7 @@ public class StartGame : MonoBehaviour {
 		{
 			// GameObject.Find skips inactive objects, so Country_Grid must be active here.
 			_RankItem=(GameObject)Instantiate(Resources.Load("Rank/Coutry_Rank_Item"));
-			UIEventListener.Get(_RankItem).onHover=Test;
+			UIEventListener.Get(_RankItem).onHover=OnRankItemHover;
 			_RankItem.transform.parent=GameObject.Find("Country_Grid").transform;
 			_RankItem.transform.localScale=new Vector3(1,1,1);
 			// These indices follow the prefab's child order: labels 0 grade and 1 name; sprites 0
@@ -103,7 +103,7 @@ public class StartGame : MonoBehaviour {
 	/// <summary>
 	/// Both arguments are ignored, so hover enter and hover exit alike enable the scroll view.
 	/// </summary>
-	public void Test(GameObject go,bool IsOver)
+	public void OnRankItemHover(GameObject go,bool IsOver)
 	{
 		GameObject.Find("Country_Rank").GetComponent<UIScrollView>().enabled=true;
 	}
