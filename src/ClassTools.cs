@@ -113,9 +113,9 @@ using System.Text;
     {
         // Encodes with the source encoding, converts the bytes, then decodes with the target
         // encoding. Characters the target cannot hold come back as its fallback characters.
-        byte[] temp = srcEncoding.GetBytes(srcStr);
-        byte[] temp1 = Encoding.Convert(srcEncoding, dstEncoding, temp);
-        return dstEncoding.GetString(temp1);
+        byte[] srcBytes = srcEncoding.GetBytes(srcStr);
+        byte[] dstBytes = Encoding.Convert(srcEncoding, dstEncoding, srcBytes);
+        return dstEncoding.GetString(dstBytes);
     }
 
     /// <summary>
@@ -367,8 +367,8 @@ using System.Text;
 		string name = string.Empty;
 		// LIKE treats '%' and '_' in id as wildcards. The result is the last matching name, or an
 		// empty string when nothing matches.
-		string num = "SELECT Name FROM DB_PLATFORM_ITEMS Where Id LIKE "+QuoteText(id);
-		using (SqliteDataReader reader=DB.ExecuteQuery(num))
+		string sql = "SELECT Name FROM DB_PLATFORM_ITEMS Where Id LIKE "+QuoteText(id);
+		using (SqliteDataReader reader=DB.ExecuteQuery(sql))
 		{
 			while(reader.Read())
 			{
@@ -409,7 +409,7 @@ using System.Text;
 		DbAccess DB = new DbAccess (ClassTools.dataPath);
 		//查询是否拥有 该道具
 		string isNull = "SELECT count(*) FROM DB_BAGPROP WHERE PropId LIKE "+QuoteText(Id);
-		string num = "Update DB_BAGPROP SET Num = Num+"+QuoteText(Num)+" WHERE PropId LIKE "+QuoteText(Id);
+		string updateData = "Update DB_BAGPROP SET Num = Num+"+QuoteText(Num)+" WHERE PropId LIKE "+QuoteText(Id);
 		//没这个道具插入
 		string insertData = "INSERT INTO DB_BAGPROP (PropId,Num) VALUES ("+QuoteText(Id)+","+QuoteText(Num)+")";
 		//是否这个道具数量为0
@@ -427,7 +427,7 @@ using System.Text;
 			}
 			else
 			{			
-				using (DB.ExecuteQuery(num))
+				using (DB.ExecuteQuery(updateData))
 				{
 					using(SqliteDataReader reader1=DB.ExecuteQuery(isZero))
 					{
