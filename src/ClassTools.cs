@@ -184,32 +184,23 @@ using System.Text;
                 pInfo.Level_num = reader.GetInt32(reader.GetOrdinal("MissionId"));
                 pInfo.Step = reader.GetInt32(reader.GetOrdinal("Step"));
                 //解析 任务目标类型
-                temp = reader.GetString(reader.GetOrdinal("LevelType")).Split('|');
-                pInfo.LevelType = temp;
+                pInfo.LevelType = reader.GetString(reader.GetOrdinal("LevelType")).Split('|');
                 //任务目标值
-                temp = reader.GetString(reader.GetOrdinal("Count")).Split('|');
-                pInfo.Count = temp;
+                pInfo.Count = reader.GetString(reader.GetOrdinal("Count")).Split('|');
                 //任务消耗体力
-                temp = reader.GetString(reader.GetOrdinal("Power")).Split('|');
-                pInfo.Power = temp;
+                pInfo.Power = reader.GetString(reader.GetOrdinal("Power")).Split('|');
                 //解析任务 星级
-                temp = reader.GetString(reader.GetOrdinal("Star")).Split('|');
-                pInfo.Star = temp;
+                pInfo.Star = reader.GetString(reader.GetOrdinal("Star")).Split('|');
                 //解析任务 第一次随机植物类型
-                temp = reader.GetString(reader.GetOrdinal("FirstRandomType")).Split('|');
-                pInfo.FirstRandomType = temp;
+                pInfo.FirstRandomType = reader.GetString(reader.GetOrdinal("FirstRandomType")).Split('|');
                 //任务 第一次随机植物 概率
-                temp = reader.GetString(reader.GetOrdinal("FirstRandomProbability")).Split('|');
-                pInfo.FirstRandomProbability = temp;
+                pInfo.FirstRandomProbability = reader.GetString(reader.GetOrdinal("FirstRandomProbability")).Split('|');
                 //解析任务 下落随机植物类型
-                temp = reader.GetString(reader.GetOrdinal("DropDownType")).Split('|');
-                pInfo.DropDownType = temp;
+                pInfo.DropDownType = reader.GetString(reader.GetOrdinal("DropDownType")).Split('|');
                 //任务 下落随机植物 概率
-                temp = reader.GetString(reader.GetOrdinal("DropDownTypeProbability")).Split('|');
-                pInfo.DownRandomProbability = temp;
+                pInfo.DownRandomProbability = reader.GetString(reader.GetOrdinal("DropDownTypeProbability")).Split('|');
                 //道具
-                temp = reader.GetString(reader.GetOrdinal("Item")).Split('|');
-                pInfo.Item = temp;
+                pInfo.Item = reader.GetString(reader.GetOrdinal("Item")).Split('|');
                 //奖励
                 temp = reader.GetString(reader.GetOrdinal("Reward")).Split('#');
                 pInfo.RewardType = new string[temp.Length];
@@ -653,10 +644,9 @@ using System.Text;
         // so saved progress is never overwritten by the bundled copy.
         string targetPath = Application.persistentDataPath + "/" + dbName + ".db";
         string resPath = Application.streamingAssetsPath + "/" + dbName + ".db";
-        string url = string.Empty;
 
         // WWW needs a scheme; Android's path already has one (jar:file://), others are plain paths.
-        url = resPath.Contains("://") ? resPath : "file://" + resPath;
+        string url = resPath.Contains("://") ? resPath : "file://" + resPath;
         // Mono.Data.Sqlite connection string form, used by every DbAccess call.
         dataPath = "URI=file:" + targetPath;
         if (!File.Exists(targetPath))
@@ -672,8 +662,7 @@ using System.Text;
     public static string GetiPhoneDocumentsPath()
     {
         // Drops the last five characters: "/x/App/Data" gives "/x/App".
-        string str= Application.dataPath.Substring(0, Application.dataPath.Length - 5);
-        return str;
+        return Application.dataPath.Substring(0, Application.dataPath.Length - 5);
     }
 
 
