@@ -282,14 +282,14 @@ public class LevelManage : MonoBehaviour
 				// ids are skipped.
 				for (int i = 0; i < GameData.bList.Count; i++) {
 						//好友帮助
-						if (GameData.bList [i].PropId == 10) {
+						if (GameData.bList [i].PropId == (int)PROP_TYPE.LoveS) {
 								InitNotPower_Help_Num (i, "NotPower_Friend_Help");
 								//帮忙送体力
-						} else if (GameData.bList [i].PropId == 11) {
+						} else if (GameData.bList [i].PropId == (int)PROP_TYPE.Love) {
 								InitNotPower_Help_Num (i, "NotPower_Power_Help");
 								InitNotPower_Help_Btn ("NotPower_Power_Button");
 								//分钟购买体力
-						} else if (GameData.bList [i].PropId == 12) {
+						} else if (GameData.bList [i].PropId == (int)PROP_TYPE.LoveB) {
 								InitNotPower_Help_Num (i, "NotPower_Buy_Help");
 								InitNotPower_Help_Btn ("NotPower_Buy_Button");
 						}
