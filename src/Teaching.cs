@@ -88,75 +88,75 @@ public class Teaching : MonoBehaviour
             // Teach is a JSON list of levels, each with a LevelId and a BZ list of steps. Only the
             // first entry matching this level is read (see the break below).
             TextAsset text = Resources.Load("Teach") as TextAsset;
-            List<object> lpro1 = SpJson.Deserialize(text.text) as List<object>;
-            for (int pr1_i = 0; pr1_i < lpro1.Count; pr1_i++)
+            List<object> levels = SpJson.Deserialize(text.text) as List<object>;
+            for (int i = 0; i < levels.Count; i++)
             {
-                Dictionary<string, object> pro1 = lpro1[pr1_i] as Dictionary<string, object>;
-                if (int.Parse(pro1["LevelId"].ToString()) == GameControl.GetInstance().LevelIndex)
+                Dictionary<string, object> level = levels[i] as Dictionary<string, object>;
+                if (int.Parse(level["LevelId"].ToString()) == GameControl.GetInstance().LevelIndex)
                 {
-                    List<object> lpro2 = pro1["BZ"] as List<object>;
-                    TeachData = new TeachItem[lpro2.Count];
-                    for (int pr2_i = 0; pr2_i < TeachData.Length; pr2_i++)
+                    List<object> steps = level["BZ"] as List<object>;
+                    TeachData = new TeachItem[steps.Count];
+                    for (int j = 0; j < TeachData.Length; j++)
                     {
-                        Dictionary<string, object> pro2 = lpro2[pr2_i] as Dictionary<string, object>;
-                        Dictionary<string, object> pro3 = pro2["FixMove"] as Dictionary<string, object>;
-                        int t_pro3 = int.Parse(pro2["Dir"].ToString());
-                        int t_pro4 = int.Parse(pro2["DisUI"].ToString());
-                        Dictionary<string, object> pro5 = pro2["DisPos"] as Dictionary<string, object>;
-                        string t_pro6 = pro2["TeachWaring"].ToString();
-                        int t_pro7 = int.Parse(pro2["TWarnPos"].ToString());
-                        int t_pro8 = int.Parse(pro2["NextT"].ToString());
-                        Debug.Log("aaaaa  " + pr2_i);
-                        TeachData[pr2_i] = new TeachItem();
+                        Dictionary<string, object> step = steps[j] as Dictionary<string, object>;
+                        Dictionary<string, object> fixMove = step["FixMove"] as Dictionary<string, object>;
+                        int dir = int.Parse(step["Dir"].ToString());
+                        int disUI = int.Parse(step["DisUI"].ToString());
+                        Dictionary<string, object> disPos = step["DisPos"] as Dictionary<string, object>;
+                        string teachWaring = step["TeachWaring"].ToString();
+                        int tWarnPos = int.Parse(step["TWarnPos"].ToString());
+                        int nextT = int.Parse(step["NextT"].ToString());
+                        Debug.Log("aaaaa  " + j);
+                        TeachData[j] = new TeachItem();
                         // An empty FixMove becomes null. Otherwise keys x0,y0,x1,y1... become rows
                         // of [x,y]. For example, {x0:2,y0:3,x1:2,y1:4} gives [[2,3],[2,4]]. An odd
                         // key count is only logged, and the division drops the leftover key.
-                        if (pro3.Count == 0)
+                        if (fixMove.Count == 0)
                         {
-                            TeachData[pr2_i].FixMove = null;
+                            TeachData[j].FixMove = null;
                         }
                         else
                         {
-                            if (pro3.Count % 2 != 0)
+                            if (fixMove.Count % 2 != 0)
                             {
                                 Debug.Log("FixMove数据异常，数据长度应为2的倍数！");
                             }
-                            int num = pro3.Count / 2;
-                            int[,] t_pro11 = new int[num, 2];
-                            for (int pr9_i = 0; pr9_i < num; pr9_i++)
+                            int num = fixMove.Count / 2;
+                            int[,] cells = new int[num, 2];
+                            for (int k = 0; k < num; k++)
                             {
-                                t_pro11[pr9_i, 0] = int.Parse(pro3["x" + pr9_i].ToString());
-                                t_pro11[pr9_i, 1] = int.Parse(pro3["y" + pr9_i].ToString());
+                                cells[k, 0] = int.Parse(fixMove["x" + k].ToString());
+                                cells[k, 1] = int.Parse(fixMove["y" + k].ToString());
                             }
-                            TeachData[pr2_i].FixMove = t_pro11;
+                            TeachData[j].FixMove = cells;
                         }
-                        TeachData[pr2_i].Dir = (TEACH_DIR)t_pro3;
-                        TeachData[pr2_i].DisUI = (DIS_UI)t_pro4;
+                        TeachData[j].Dir = (TEACH_DIR)dir;
+                        TeachData[j].DisUI = (DIS_UI)disUI;
                         // DisPos uses the same x/y key layout as FixMove and lists the cells left
                         // unshaded for this step.
-                        if (pro5.Count == 0)
+                        if (disPos.Count == 0)
                         {
-                            TeachData[pr2_i].DisPos = null;
+                            TeachData[j].DisPos = null;
                         }
                         else
                         {
-                            if (pro5.Count % 2 != 0)
+                            if (disPos.Count % 2 != 0)
                             {
                                 Debug.Log("DisPos数据异常，数据长度应为2的倍数！");
                             }
-                            int num = pro5.Count / 2;
-                            int[,] t_pro11 = new int[num, 2];
-                            for (int pr9_i = 0; pr9_i < num; pr9_i++)
+                            int num = disPos.Count / 2;
+                            int[,] cells = new int[num, 2];
+                            for (int k = 0; k < num; k++)
                             {
-                                t_pro11[pr9_i, 0] = int.Parse(pro5["x" + pr9_i].ToString());
-                                t_pro11[pr9_i, 1] = int.Parse(pro5["y" + pr9_i].ToString());
+                                cells[k, 0] = int.Parse(disPos["x" + k].ToString());
+                                cells[k, 1] = int.Parse(disPos["y" + k].ToString());
                             }
-                            TeachData[pr2_i].DisPos = t_pro11;
+                            TeachData[j].DisPos = cells;
                         }
 
-                        TeachData[pr2_i].TeachWaring = t_pro6;
-                        TeachData[pr2_i].TWarnPos = (TWARN_POS_TYPE)t_pro7;
-                        TeachData[pr2_i].NextT = (NEXT_TYPE)t_pro8;
+                        TeachData[j].TeachWaring = teachWaring;
+                        TeachData[j].TWarnPos = (TWARN_POS_TYPE)tWarnPos;
+                        TeachData[j].NextT = (NEXT_TYPE)nextT;
                     }
                     break;
                 }
@@ -169,15 +169,15 @@ public class Teaching : MonoBehaviour
             }
             if (isTeaching)
             {
-                for (int pr1_i = 0; pr1_i < TeachData.Length; pr1_i++)
+                for (int i = 0; i < TeachData.Length; i++)
                 {
                     // DisUI values 5 to 9 map to AllowUseProp slots 0 to 4. Each such step grants
                     // one of that prop so the step can be played. PropNum is indexed by prop id
                     // minus 10, so prop 12 adds to PropNum[2].
-                    if ((int)TeachData[pr1_i].DisUI >= 5 && (int)TeachData[pr1_i].DisUI <= 9)
+                    if ((int)TeachData[i].DisUI >= 5 && (int)TeachData[i].DisUI <= 9)
                     {
-                        Debug.Log("sssssssss" + ((int)TeachData[pr1_i].DisUI - 5));
-                        int proNum = (int)GameProp.GetInstance().AllowUseProp[(int)TeachData[pr1_i].DisUI - 5];
+                        Debug.Log("sssssssss" + ((int)TeachData[i].DisUI - 5));
+                        int proNum = (int)GameProp.GetInstance().AllowUseProp[(int)TeachData[i].DisUI - 5];
                         GameProp.GetInstance().PropNum[proNum - 10]++;
                         GameProp.GetInstance().ReDisplayProp();
                     }
