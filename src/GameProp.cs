@@ -190,7 +190,7 @@ public class GameProp : MonoBehaviour
                     case SPEED_PROP_TYPE.IntegralAdd15:
                         // Multiplier step is the enum value over 10; an enum value of 5 adds 0.5,
                         // a value of 15 adds 1.5.
-                        float mul = 5f + ((int)GameControl.GetInstance().SpeedUseProp[i] - 5);
+                        float mul = 5f + ((int)GameControl.GetInstance().SpeedUseProp[i] - (int)SPEED_PROP_TYPE.IntegralAdd5);
                         mul /= 10f;
                         Debug.Log("mul == " + mul);
                         GameControl.GetInstance().IntegraMul += mul;
@@ -198,7 +198,7 @@ public class GameProp : MonoBehaviour
                     case SPEED_PROP_TYPE.SuperAdd1: 
                     case SPEED_PROP_TYPE.SuperAdd2:
                         // Adds 1 second for enum value 16 and 2 for 17.
-                        float t = 1f + ((int)GameControl.GetInstance().SpeedUseProp[i] - 16);
+                        float t = 1f + ((int)GameControl.GetInstance().SpeedUseProp[i] - (int)SPEED_PROP_TYPE.SuperAdd1);
                         Debug.Log("t == " + t);
                         SpeedType.GetInstance().SuperTimeUp +=t ;
                         break;
@@ -206,19 +206,19 @@ public class GameProp : MonoBehaviour
                     case SPEED_PROP_TYPE.StartFour2:
                          // Enum value 18 adds one starting piece, 19 adds two; the next two cases
                          // follow the same pattern at 20 and 22.
-                         int startfout = 1 + ((int)GameControl.GetInstance().SpeedUseProp[i] - 18);
+                         int startfout = 1 + ((int)GameControl.GetInstance().SpeedUseProp[i] - (int)SPEED_PROP_TYPE.StartFour1);
                         Debug.Log("startfout == " + startfout);
                         Map.GetInstance().StartFour += startfout;
                         break;
                     case SPEED_PROP_TYPE.StartTen1:
                     case SPEED_PROP_TYPE.StartTen2:
-                         int StartTen = 1 + ((int)GameControl.GetInstance().SpeedUseProp[i] - 20);
+                         int StartTen = 1 + ((int)GameControl.GetInstance().SpeedUseProp[i] - (int)SPEED_PROP_TYPE.StartTen1);
                          Debug.Log("StartTen == " + StartTen);
                          Map.GetInstance().StartTen += StartTen;
                         break;
                     case SPEED_PROP_TYPE.StartFive1:
                     case SPEED_PROP_TYPE.StartFive2:
-                        int StartFive = 1 + ((int)GameControl.GetInstance().SpeedUseProp[i] - 22);
+                        int StartFive = 1 + ((int)GameControl.GetInstance().SpeedUseProp[i] - (int)SPEED_PROP_TYPE.StartFive1);
                         Debug.Log("StartFive == " + StartFive);
                         Map.GetInstance().StartFive += StartFive;
                         break;
@@ -233,7 +233,7 @@ public class GameProp : MonoBehaviour
                     case SPEED_PROP_TYPE.PlusTime10:
                         // Adds seconds equal to enum value minus 22, e.g. value 24 adds 2 and
                         // value 32 adds 10.
-                        float plust = 2f + ((int)GameControl.GetInstance().SpeedUseProp[i] - 24);
+                        float plust = 2f + ((int)GameControl.GetInstance().SpeedUseProp[i] - (int)SPEED_PROP_TYPE.PlusTime2);
                         Debug.Log("plust == " + plust);
                         SpeedType.GetInstance().TimeUp += plust;
                         break;
@@ -249,7 +249,7 @@ public class GameProp : MonoBehaviour
         // Slots beyond AllowUseProp, or holding value 0, show as locked.
         for (int i = 0; i < PropDisPlay.Length; i++)
         {
-            if (AllowUseProp != null&&i<AllowUseProp.Length && AllowUseProp[i] != 0)
+            if (AllowUseProp != null&&i<AllowUseProp.Length && AllowUseProp[i] != PROP_TYPE.NONE)
             {
                 PropDisPlay[i].spriteName = ((int)AllowUseProp[i]).ToString();
                 if (PropNum[(int)AllowUseProp[i] - 10] > 0)
@@ -329,7 +329,7 @@ public class GameProp : MonoBehaviour
     {
         // Clicks are ignored on a locked slot and unless the board is idle, so an item cannot start
         // during a cascade or another item.
-        if (AllowUseProp == null||id>=AllowUseProp.Length||AllowUseProp[id]==0||PlayLogic.GetInstance().LState!=PlayLogic.LogicState.Idle)
+        if (AllowUseProp == null||id>=AllowUseProp.Length||AllowUseProp[id]==PROP_TYPE.NONE||PlayLogic.GetInstance().LState!=PlayLogic.LogicState.Idle)
         {
             return;
         }

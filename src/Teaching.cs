@@ -174,10 +174,10 @@ public class Teaching : MonoBehaviour
                     // DisUI values 5 to 9 map to AllowUseProp slots 0 to 4. Each such step grants
                     // one of that prop so the step can be played. PropNum is indexed by prop id
                     // minus 10, so prop 12 adds to PropNum[2].
-                    if ((int)TeachData[i].DisUI >= 5 && (int)TeachData[i].DisUI <= 9)
+                    if ((int)TeachData[i].DisUI >= (int)DIS_UI.Prop1 && (int)TeachData[i].DisUI <= (int)DIS_UI.Prop5)
                     {
-                        Debug.Log("sssssssss" + ((int)TeachData[i].DisUI - 5));
-                        int proNum = (int)GameProp.GetInstance().AllowUseProp[(int)TeachData[i].DisUI - 5];
+                        Debug.Log("sssssssss" + ((int)TeachData[i].DisUI - (int)DIS_UI.Prop1));
+                        int proNum = (int)GameProp.GetInstance().AllowUseProp[(int)TeachData[i].DisUI - (int)DIS_UI.Prop1];
                         GameProp.GetInstance().PropNum[proNum - 10]++;
                         GameProp.GetInstance().ReDisplayProp();
                     }
