@@ -177,8 +177,8 @@ public class Teaching : MonoBehaviour
                     if ((int)TeachData[i].DisUI >= (int)DIS_UI.Prop1 && (int)TeachData[i].DisUI <= (int)DIS_UI.Prop5)
                     {
                         Debug.Log("sssssssss" + ((int)TeachData[i].DisUI - (int)DIS_UI.Prop1));
-                        int proNum = (int)GameProp.GetInstance().AllowUseProp[(int)TeachData[i].DisUI - (int)DIS_UI.Prop1];
-                        GameProp.GetInstance().PropNum[proNum - 10]++;
+                        int propId = (int)GameProp.GetInstance().AllowUseProp[(int)TeachData[i].DisUI - (int)DIS_UI.Prop1];
+                        GameProp.GetInstance().PropNum[propId - 10]++;
                         GameProp.GetInstance().ReDisplayProp();
                     }
                 }
