@@ -72,9 +72,9 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
             LevelManage.mInstance.TweenP_NoPower(gameObject);
         }
     }
-    public void SetMusic(bool isM , bool isS)
+    public void SetMusic(bool isMusic , bool isSound)
     {
-        if (isM)
+        if (isMusic)
         {
             MusicTog.value = true;
         }
@@ -82,7 +82,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
             MusicTog.value = false; 
         }
 
-        if (isS)
+        if (isSound)
         {
             SoundTog.value = true;
         }
@@ -286,18 +286,18 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
         // children that GetChild(i) indexes below already exist.
         InitGrid();
         InitSignInOnClick();
-        Dictionary<string, object> _SignInList = (Dictionary<string, object>)((Dictionary<string, object>)message.JsonData)["data"];
-        List<object> _SignInItem = _SignInList["sign_list"] as List<object>;
-        List<object> _SignInRewardList = _SignInList["rewards_list"] as List<object>;
+        Dictionary<string, object> _SignInData = (Dictionary<string, object>)((Dictionary<string, object>)message.JsonData)["data"];
+        List<object> _SignedDays = _SignInData["sign_list"] as List<object>;
+        List<object> _SignInRewardList = _SignInData["rewards_list"] as List<object>;
         sList = new List<SignInReward>();
         for (int i = 0; i < _SignInRewardList.Count; i++)
         {
-            Dictionary<string, object> SignInReward = (Dictionary<string, object>)_SignInRewardList[i];
-            List<object> SignIn_Item = SignInReward["reward_type"] as List<object>;
+            Dictionary<string, object> _SignInDay = (Dictionary<string, object>)_SignInRewardList[i];
+            List<object> _DayRewards = _SignInDay["reward_type"] as List<object>;
 
-            for (int k = 0; k < SignIn_Item.Count; k++)
+            for (int k = 0; k < _DayRewards.Count; k++)
             {
-                Dictionary<string, object> Reward = (Dictionary<string, object>)SignIn_Item[k];
+                Dictionary<string, object> Reward = (Dictionary<string, object>)_DayRewards[k];
                 SignInReward _SignInReward = new SignInReward();
                 _SignInReward.Id = Reward["propId"].ToString();
                 _SignInReward.num = Reward["number"].ToString();
@@ -311,8 +311,8 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
         }
         // The count of signed days is kept and used later as the index of the next cell to mark
         // and as the base for sign_id.
-        GameData._SignInNum = _SignInItem.Count;
-        for (int i = 0; i < _SignInItem.Count; i++)
+        GameData._SignInNum = _SignedDays.Count;
+        for (int i = 0; i < _SignedDays.Count; i++)
         {
             // "ForHide" is enabled on each already-signed cell, starting from cell 0.
             GameObject.Find("Sign_In").transform.GetChild(i).FindChild("ForHide").GetComponent<UISprite>().enabled = true;
