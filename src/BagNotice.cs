@@ -27,16 +27,16 @@ public class BagNotice : MonoBehaviour {
 			this.gameObject.GetComponentsInChildren<UISprite>()[1].transform.FindChild("Label").GetComponent<UILabel>().enabled = false;
 		}
 		
-		GameObject local_Child = null;
+		GameObject item = null;
 		// Every bag item is reset to the default sprites and an orange outline (234,127,24 out of
 		// 255). A Bag_Items object must exist.
-		int int_Child = GameObject.Find("Bag_Items").transform.childCount;
-		for(int i = 0; i < int_Child; i ++)
+		int itemCount = GameObject.Find("Bag_Items").transform.childCount;
+		for(int i = 0; i < itemCount; i ++)
 		{
-			local_Child = GameObject.Find("Bag_Items").transform.GetChild(i).gameObject;
-			local_Child.transform.FindChild("Item_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag1";
-			local_Child.transform.FindChild("Item_bg").FindChild("Item_Number_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag11";
-			local_Child.transform.FindChild("Item_Num").GetComponent<UILabel>().effectColor = new Color(234f/255f, 127f/255f, 24f/255f);
+			item = GameObject.Find("Bag_Items").transform.GetChild(i).gameObject;
+			item.transform.FindChild("Item_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag1";
+			item.transform.FindChild("Item_bg").FindChild("Item_Number_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag11";
+			item.transform.FindChild("Item_Num").GetComponent<UILabel>().effectColor = new Color(234f/255f, 127f/255f, 24f/255f);
 		}
 	}
 	

@@ -199,23 +199,23 @@ public class UIGridView : MonoBehaviour {
     public void BagState(GameObject go)
     {
       
-        GameObject _tem=null;
+        GameObject _item=null;
         int count = GameObject.Find("Bag_Items").transform.childCount;
         for (int i = 0; i < count; i++)
         {
-            _tem = GameObject.Find("Bag_Items").transform.GetChild(i).gameObject;
-            _tem.transform.FindChild("Item_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag1";
-            _tem.transform.FindChild("Item_bg").FindChild("Item_Number_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag11";
-            _tem.transform.FindChild("Item_Num").GetComponent<UILabel>().effectColor=new Color(234/255f, 127/255f, 24/255f);
+            _item = GameObject.Find("Bag_Items").transform.GetChild(i).gameObject;
+            _item.transform.FindChild("Item_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag1";
+            _item.transform.FindChild("Item_bg").FindChild("Item_Number_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag11";
+            _item.transform.FindChild("Item_Num").GetComponent<UILabel>().effectColor=new Color(234/255f, 127/255f, 24/255f);
         
 
 
 
         }
-        _tem=GameObject.Find("Bag_Items").transform.GetChild((int)UIEventListener.Get(go).parameter).gameObject;
-        _tem.transform.FindChild("Item_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag2";
-        _tem.transform.FindChild("Item_bg").FindChild("Item_Number_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag22";
-        _tem.transform.FindChild("Item_Num").GetComponent<UILabel>().effectColor=new Color(118/255f, 172/255f, 238/255f);
+        _item=GameObject.Find("Bag_Items").transform.GetChild((int)UIEventListener.Get(go).parameter).gameObject;
+        _item.transform.FindChild("Item_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag2";
+        _item.transform.FindChild("Item_bg").FindChild("Item_Number_bg").GetComponent<UISprite>().spriteName = "BGPropOrTag22";
+        _item.transform.FindChild("Item_Num").GetComponent<UILabel>().effectColor=new Color(118/255f, 172/255f, 238/255f);
     }
 
 	//商店点击事件
@@ -234,13 +234,13 @@ public class UIGridView : MonoBehaviour {
 
         Notice.GetComponentsInChildren<UISprite>()[1].transform.GetChild(0).GetComponent<UILabel>().enabled=true;
         Notice.GetComponentsInChildren<UISprite>()[1].transform.GetChild(1).GetComponent<UILabel>().enabled = true;
-        GameObject No = GameObject.Find("JugdeTheNotice");
+        GameObject Judge = GameObject.Find("JugdeTheNotice");
 
-        if (camera.ScreenToWorldPoint(go.transform.parent.transform.position).y + 186 > camera.ScreenToWorldPoint(No.transform.localPosition).y)
+        if (camera.ScreenToWorldPoint(go.transform.parent.transform.position).y + 186 > camera.ScreenToWorldPoint(Judge.transform.localPosition).y)
      {
             Debug.Log("1111111111111111111111111111111");
             Debug.Log(camera.ScreenToWorldPoint(go.transform.parent.transform.position).y);
-            Debug.Log(camera.ScreenToWorldPoint(No.transform.localPosition).y);
+            Debug.Log(camera.ScreenToWorldPoint(Judge.transform.localPosition).y);
             if(go.transform.parent.localPosition.x<157)
             {
                 Notice.GetComponentsInChildren<UISprite>()[1].transform.localPosition = new Vector3(50,0,0);
@@ -263,7 +263,7 @@ public class UIGridView : MonoBehaviour {
       {
             Debug.Log("2222222222222222222222222222222");
             Debug.Log(camera.ScreenToWorldPoint(go.transform.parent.transform.position).y);
-            Debug.Log(camera.ScreenToWorldPoint(No.transform.localPosition).y);
+            Debug.Log(camera.ScreenToWorldPoint(Judge.transform.localPosition).y);
             float _height = 277;
             if (go.transform.parent.localPosition.x < 157)
             {
