@@ -26,21 +26,21 @@ public class UibackPack : MonoBehaviour
         {
             for (int j = 0; j < 4; j++)
             {
-                GameObject better = NGUITools.AddChild(GameObject.Find("MoreLevels"), Item);
-                Transform better_tran = better.transform;
-                better_tran.localScale = new Vector3(0.8f, 0.8f, 0.8f);
-                better_tran.localPosition = new Vector3(-1 * (_bgWidth / 2) + (_bgWidth / 4) / 2 + (_bgWidth / 4) * j + 2, -80 * i, 0);
+                GameObject levelItem = NGUITools.AddChild(GameObject.Find("MoreLevels"), Item);
+                Transform levelItem_tran = levelItem.transform;
+                levelItem_tran.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+                levelItem_tran.localPosition = new Vector3(-1 * (_bgWidth / 2) + (_bgWidth / 4) / 2 + (_bgWidth / 4) * j + 2, -80 * i, 0);
             }
         }
         // The remainder goes on one more row below the full ones; with 10 levels that is 2 items
         // at y = -160. When the count is a multiple of four, this loop does nothing.
         for (int k = 0; k < mlist.Count % 4; k++)
         {
-            GameObject better = NGUITools.AddChild(GameObject.Find("MoreLevels"), Item);
-            Transform better_tran = better.transform;
-            better_tran.localScale = new Vector3(0.8f, 0.8f, 0.8f);
+            GameObject levelItem = NGUITools.AddChild(GameObject.Find("MoreLevels"), Item);
+            Transform levelItem_tran = levelItem.transform;
+            levelItem_tran.localScale = new Vector3(0.8f, 0.8f, 0.8f);
             Debug.Log(mlist.Count / 4);
-            better_tran.localPosition = new Vector3(-1 * (_bgWidth / 2) + (_bgWidth / 4) / 2 + (_bgWidth / 4) * k + 2, -80 * (mlist.Count / 4), 0);
+            levelItem_tran.localPosition = new Vector3(-1 * (_bgWidth / 2) + (_bgWidth / 4) / 2 + (_bgWidth / 4) * k + 2, -80 * (mlist.Count / 4), 0);
         }
         Initlevel();
     }
