@@ -165,8 +165,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
             case 19:
                 {
                     _MainBtns[19].GetComponent<UIToggle>().value = true;
-                    List<Money> _BuyPeaList = ClassTools.InitMoney("DB_PLATFORM_PEA");
-                    ParseBuyPea(_BuyPeaList);
+                    ParseBuyPea(ClassTools.InitMoney("DB_PLATFORM_PEA"));
                     Debug.Log("购买豌豆");
                 }
                 break;
@@ -175,8 +174,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
             case 18:
                 {
                     _MainBtns[18].GetComponent<UIToggle>().value = true;
-                    List<Money> _BuyGoldList = ClassTools.InitMoney("DB_PLATFORM_GOLD");
-                    ParseBuyGold(_BuyGoldList);
+                    ParseBuyGold(ClassTools.InitMoney("DB_PLATFORM_GOLD"));
                     Debug.Log("购买金砖");
                 }
                 break;
@@ -233,10 +231,9 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                     ClassTools.ShowLoading();
                     // The redeem code is posted exactly as typed, with no trimming or check for an
                     // empty value.
-                    string CheckCode = _Cdk_Input.value;
                     SpGlobal.m_Inst.m_Http.HttpPost(
                       GameData.CDKeyHttp,
-                      new WWWParams("checkCode", CheckCode)
+                      new WWWParams("checkCode", _Cdk_Input.value)
                       );
                 }
                 break;
@@ -337,14 +334,12 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
 
                 if (son.gameObject.name == "Notice_Label")
                 {
-                    UILabel GetText = son.gameObject.GetComponent<UILabel>();
-                    GetText.text = _NoticeList[i];
+                    son.gameObject.GetComponent<UILabel>().text = _NoticeList[i];
                 }
                 else if (son.gameObject.name == "Notice_Num")
                 {
-                    UILabel GetText = son.gameObject.GetComponent<UILabel>();
                     // Notices are numbered from 1, for example "1、", "2、".
-                    GetText.text = (i + 1) + "、";
+                    son.gameObject.GetComponent<UILabel>().text = (i + 1) + "、";
                 }
             }
         }

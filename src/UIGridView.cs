@@ -152,8 +152,7 @@ public class UIGridView : MonoBehaviour {
 		GameMusic.GetInstance ().PlaySound ("Button");
 		go.GetComponentsInChildren<UISprite>()[1].GetComponent<UISprite>().enabled = true;
 
-		int _temp = (int)UIEventListener.Get (go).parameter;
-		ParseBuyPanel(GameData.pList,_temp);
+		ParseBuyPanel(GameData.pList,(int)UIEventListener.Get (go).parameter);
 
 
 	}
