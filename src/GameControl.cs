@@ -808,19 +808,19 @@ public class GameControl : MonoBehaviour
     /// <summary>
     /// 设置过关星星数
     /// </summary>
-    /// <param name="_Name">关卡标题</param>
+    /// <param name="_Level">关卡标题</param>
     /// <param name="_StarLevel"></param>
-    public void InitStar(int _Name, int _StarLevel)
+    public void InitStar(int _Level, int _StarLevel)
     {
         // 设置标题
-        GameObject.Find("Reward_Pass_Title").GetComponentInChildren<UILabel>().text = _Name.ToString();
+        GameObject.Find("Reward_Pass_Title").GetComponentInChildren<UILabel>().text = _Level.ToString();
     }
 
     /// <summary>
     /// 道具初始化
     /// </summary>
-    /// <param name="_Name"></param>
-    public void Pass_Prop(int _Name)
+    /// <param name="_Level"></param>
+    public void Pass_Prop(int _Level)
     {
         // Reward slots 1 to 4 are cleared first; RewardType must have at most 4 entries, or Find
         // returns null.
@@ -831,19 +831,19 @@ public class GameControl : MonoBehaviour
             GameObject.Find("Pass_Prop_" + i).transform.FindChild("Label").GetComponent<UILabel>().text = string.Empty;
         }
         // A first entry of "#" means the level has no rewards.
-        if (GameData.lList[_Name - 1].RewardType[0] != "#")
+        if (GameData.lList[_Level - 1].RewardType[0] != "#")
         {
-            for (int i = 1; i < GameData.lList[_Name - 1].RewardType.Length + 1; i++)
+            for (int i = 1; i < GameData.lList[_Level - 1].RewardType.Length + 1; i++)
             {
                 GameObject propItem = Instantiate(Resources.Load("Start_Prop_Item")) as GameObject;
                 propItem.transform.parent = GameObject.Find("Pass_Prop_" + i).transform;
                 propItem.transform.localScale = Vector3.one;
                 propItem.transform.localPosition = Vector3.zero;
 
-                propItem.transform.FindChild("Prop_Icon").GetComponent<UISprite>().spriteName = GameData.lList[_Name - 1].RewardType[i - 1];
+                propItem.transform.FindChild("Prop_Icon").GetComponent<UISprite>().spriteName = GameData.lList[_Level - 1].RewardType[i - 1];
 
                 propItem.transform.FindChild("Prop_btn").gameObject.SetActive(false);
-                GameObject.Find("Pass_Prop_" + i).transform.FindChild("Label").GetComponent<UILabel>().text = GameData.lList[_Name - 1].RewardCount[i - 1];
+                GameObject.Find("Pass_Prop_" + i).transform.FindChild("Label").GetComponent<UILabel>().text = GameData.lList[_Level - 1].RewardCount[i - 1];
             }
         }
     }

@@ -166,20 +166,20 @@ public class LevelManage : MonoBehaviour
 				}
 		}
 
-		public void InitStart_Panel (int _LevelNum)
+		public void InitStart_Panel (int _Level)
 		{
 				// Level numbers are 1-based, list indexes 0-based; the condition count set here
 				// must be ready before Pass_Condition runs.
-				_Condition_Num = GameData.lList [_LevelNum - 1].LevelType.Length; 
-				Debug.Log (GameData.lList [_LevelNum - 1].Star_Level);
-				InitStar (_LevelNum, GameData.lList [_LevelNum - 1].Star_Level);
-				Pass_Condition (_LevelNum);
+				_Condition_Num = GameData.lList [_Level - 1].LevelType.Length; 
+				Debug.Log (GameData.lList [_Level - 1].Star_Level);
+				InitStar (_Level, GameData.lList [_Level - 1].Star_Level);
+				Pass_Condition (_Level);
 		} 
 		/** 初始化星星　**/
-		public void InitStar (int _LevelNum, int _StarLevel)
+		public void InitStar (int _Level, int _StarLevel)
 		{
 				// Pads the title number to three digits, e.g. 7 becomes "007".
-				GameObject.Find ("StartGame_Title").transform.FindChild ("First_Lable").GetComponentInChildren<UILabel> ().text = _LevelNum.ToString ().PadLeft (3, '0');
+				GameObject.Find ("StartGame_Title").transform.FindChild ("First_Lable").GetComponentInChildren<UILabel> ().text = _Level.ToString ().PadLeft (3, '0');
 				for (int i = 1; i < 4; i++) {
 						if (GameObject.Find ("Start_Star_" + i).transform.childCount > 0) {
 								// Destroy is deferred to frame end, so the old star child still
@@ -196,7 +196,7 @@ public class LevelManage : MonoBehaviour
 
 		}
 		/** 初始化简要条件　**/
-		public void Pass_Condition (int _LevelNum)
+		public void Pass_Condition (int _Level)
 		{
 				GameObject go = GameObject.Find ("Pass_Sprite");
 				ClassTools.InitUIGrid (go);
@@ -206,15 +206,15 @@ public class LevelManage : MonoBehaviour
 				for (int i = 0; i < _Condition_Num; i++) {
 						int _conditionWidth=go.GetComponent<UISprite>().width/_Condition_Num;
 						GameObject _ConditionSprite = (GameObject)Object.Instantiate (Resources.Load ("Condition_Sprite"));
-						_ConditionSprite.GetComponent<UISprite>().spriteName=(GAME_ELEMENT_TYPE)(int.Parse(GameData.lList[_LevelNum-1].LevelType[i]))+"_stay";
+						_ConditionSprite.GetComponent<UISprite>().spriteName=(GAME_ELEMENT_TYPE)(int.Parse(GameData.lList[_Level-1].LevelType[i]))+"_stay";
 						_ConditionSprite.transform.parent = GameObject.Find ("Pass_Sprite").transform;
 						_ConditionSprite.transform.localScale = new Vector3(1.5f,1.5f,1.5f);
 						_ConditionSprite.transform.localPosition = new Vector3 (_conditionWidth/2+_conditionWidth * i+2, -20, 0);
 				}
-				Start_Prop (_LevelNum);
+				Start_Prop (_Level);
 		} 
 		/** 初始化道具　**/
-		public void Start_Prop (int _LevelNum)
+		public void Start_Prop (int _Level)
 		{
 				// Five fixed slot x positions, 78 apart and centred on 0; the slot named
 				// "Start_Prop_" + i takes entry i-1.
@@ -224,7 +224,7 @@ public class LevelManage : MonoBehaviour
 				}
 
 				// An Item[0] of "#" means no boost items, and all five slots get locks.
-				if (GameData.lList [_LevelNum - 1].Item [0] == "#") {
+				if (GameData.lList [_Level - 1].Item [0] == "#") {
 						for (int i = 1; i < 6; i++) {
 								GameObject _Lock = Instantiate (Resources.Load ("Lock")) as GameObject;
 								_Lock.transform.parent = GameObject.Find ("Start_Prop_" + i).transform;
@@ -237,20 +237,20 @@ public class LevelManage : MonoBehaviour
 				} else {
 						// More than five items would index past the positions array and the named
 						// slots.
-						for (int i = 1; i < GameData.lList[_LevelNum-1].Item.Length +1; i++) {
+						for (int i = 1; i < GameData.lList[_Level-1].Item.Length +1; i++) {
 								GameObject _StartProp = Instantiate (Resources.Load ("Start_Prop_Item")) as GameObject;
 								_StartProp.transform.parent = GameObject.Find ("Start_Prop_" + i).transform;
 								GameObject.Find ("Start_Prop_" + i).transform.localPosition = new Vector3 (_Positios [i - 1], -72.99999f, 0);
 								GameObject.Find ("Start_Prop_" + i).transform.localScale = Vector3.one;
 								_StartProp.transform.localScale = Vector3.one;
 								_StartProp.transform.localPosition = Vector3.zero;
-								_StartProp.transform.FindChild ("Prop_Icon").GetComponent<UISprite> ().spriteName = GameData.lList [_LevelNum - 1].Item [i - 1];
-								UIEventListener.Get (_StartProp.transform.FindChild ("Prop_btn").gameObject).parameter = _LevelNum;
+								_StartProp.transform.FindChild ("Prop_Icon").GetComponent<UISprite> ().spriteName = GameData.lList [_Level - 1].Item [i - 1];
+								UIEventListener.Get (_StartProp.transform.FindChild ("Prop_btn").gameObject).parameter = _Level;
 								UIEventListener.Get (_StartProp.transform.FindChild ("Prop_btn").gameObject).onClick = Start_Prop_Btn;
 						}
 						// Fills the unused tail slots; with 2 items, i goes 3, 2, 1 and locks land
 						// on slots 3, 4 and 5.
-						for (int i = 5-GameData.lList[_LevelNum-1].Item.Length; i >0 ; i--) {
+						for (int i = 5-GameData.lList[_Level-1].Item.Length; i >0 ; i--) {
 								Instantiate_Lock(i);
 						}
 				}
