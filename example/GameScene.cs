@@ -193,7 +193,7 @@ public static class GameScene
 		Button("Win_Again_btn", win, Call(control, "AgainDetection"));
 		Button("Win_Exit_btn", win, Call(control, "ClickLoadMainMenu"));
 		GameObject stars = Obj("AllOverTheSkyStar", win);
-		control.aotss = stars.AddComponent<AllOverTheSkyStar>();
+		control.SkyStar = stars.AddComponent<AllOverTheSkyStar>();
 		for (int i = 0; i < 5; i++)
 		{
 			TweenPosition fall = Obj("Sky_Star_" + i, stars).AddComponent<TweenPosition>();

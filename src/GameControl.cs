@@ -101,7 +101,7 @@ public class GameControl : MonoBehaviour
 
     private int CurStarIndex = 0;
 
-    public AllOverTheSkyStar aotss;
+    public AllOverTheSkyStar SkyStar;
 
     /// <summary>
     /// 积分显示
@@ -695,7 +695,7 @@ public class GameControl : MonoBehaviour
             ClassTools.PassLevel(LevelIndex, JudgeStar(), Integra);
 
             GameMusic.GetInstance().PlayBGM(MUSIC_BGM_TYPE.Win);
-            aotss.Begin();
+            SkyStar.Begin();
         }
         else
         {

@@ -232,7 +232,7 @@ public class BoardTests
 		Assert.Equal(0, Control.GetResidueStep());
 		Player.Run(6);
 		Assert.Equal(1f, Control.EndVPanel.transform.localScale.x);
-		Assert.True(Control.aotss.gameObject.activeSelf);
+		Assert.True(Control.SkyStar.gameObject.activeSelf);
 		int stars = Control.JudgeStar();
 		Assert.True(stars > 0);
 		Assert.True(Control.StarAnim[stars - 1].gameObject.activeSelf);
