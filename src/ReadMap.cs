@@ -16,18 +16,12 @@ public class ReadMap
                 Node node = new Node();
                 // Each entry must carry all six keys with integer text, or the lookup or int.Parse
                 // throws and later entries are skipped.
-                int x = int.Parse(item["xPos"].ToString());
-                int y = int.Parse(item["yPos"].ToString());
-                int index = int.Parse(item["indexPos"].ToString());
-                int bgType = int.Parse(item["bgLayerType"].ToString());
-                int elementType = int.Parse(item["elementLayerType"].ToString());
-                int gameType = int.Parse(item["gameLayerType"].ToString());
-                node.xPos = x;
-                node.yPos = y;
-                node.indexPos = index;
-                node.bgLayerType = (BG_LAYER_TYPE)bgType;
-                node.elementLayerType = (GAME_ELEMENT_TYPE)elementType;
-                node.gameLayerType = (GAME_LAYER_TYPE)gameType;
+                node.xPos = int.Parse(item["xPos"].ToString());
+                node.yPos = int.Parse(item["yPos"].ToString());
+                node.indexPos = int.Parse(item["indexPos"].ToString());
+                node.bgLayerType = (BG_LAYER_TYPE)int.Parse(item["bgLayerType"].ToString());
+                node.elementLayerType = (GAME_ELEMENT_TYPE)int.Parse(item["elementLayerType"].ToString());
+                node.gameLayerType = (GAME_LAYER_TYPE)int.Parse(item["gameLayerType"].ToString());
                 // A repeated coordinate overwrites the earlier node, so the last entry wins.
                 nodes[node.xPos, node.yPos] = node;
             }
