@@ -274,7 +274,7 @@ using System.Text;
                 Money pInfo = new Money();
                 pInfo.Type = reader.GetInt32(reader.GetOrdinal("Type"));
                 pInfo.Quantity = reader.GetInt32(reader.GetOrdinal("Quantity"));
-                pInfo.Money1 = reader.GetInt32(reader.GetOrdinal("Money"));
+                pInfo.Price = reader.GetInt32(reader.GetOrdinal("Money"));
                 pList.Add(pInfo);
             }
         }

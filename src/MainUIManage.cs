@@ -572,7 +572,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                 }
                 else if (son.gameObject.name == "Gold_Price")
                 {
-                    son.gameObject.GetComponent<UILabel>().text = _BuyPeaList[i].Money1.ToString();
+                    son.gameObject.GetComponent<UILabel>().text = _BuyPeaList[i].Price.ToString();
                 }
                 else if (son.gameObject.name == "Gold_Icon")
                 {
@@ -637,7 +637,7 @@ public class MainUIManage : MonoBehaviour, SpIHttpProtocol
                 {
                     // The price is shown with ".00" appended to the stored value, for example 6
                     // becomes "6.00".
-                    son.gameObject.GetComponent<UILabel>().text = _BuyGoldList[i].Money1 + ".00";
+                    son.gameObject.GetComponent<UILabel>().text = _BuyGoldList[i].Price + ".00";
                 }
                 else if (son.gameObject.name == "Gold_Icon")
                 {

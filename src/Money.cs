@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plain data record; Money1 holds the _Money field.
+/// Plain data record; Price holds the _Money field.
 /// </summary>
 public class Money
 {
@@ -29,7 +29,7 @@ public class Money
 	
 	private int _Money;
 	
-	public int Money1 {
+	public int Price {
 		get {
 			return _Money;
 		}
