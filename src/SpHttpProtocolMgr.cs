@@ -47,11 +47,9 @@ public static class SpHttpProtocolMgr
 		List<SpIHttpProtocol> list = GetProtocol(message.Command);
 		if( list != null && list.Count > 0 )
 		{
-			SpIHttpProtocol protocol = null;
 			for(int i = 0; i < list.Count; i++)
 			{
-				protocol = list[i];
-				protocol.HttpProcess(message);
+				list[i].HttpProcess(message);
 			}
 		}
 	}

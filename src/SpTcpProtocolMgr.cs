@@ -55,11 +55,9 @@ public class SpTcpProtocolMgr : MonoBehaviour
 		List<SpINetProtocol> list = GetProtocol(message.mainCode);
 		if( list != null && list.Count > 0 )
 		{
-			SpINetProtocol protocol = null;
 			for(int i = 0; i < list.Count; i++)
 			{
-				protocol = list[i];
-				protocol.TcpProcess(message);
+				list[i].TcpProcess(message);
 			}
 		}
 	}
